@@ -1,0 +1,52 @@
+using UnityEngine;
+
+/// <summary>
+/// Caps prize velocity at MAX_SPEED and resets gravity scale for every body of the prize.
+/// </summary>
+public class PrizeSpeedLimiter : MonoBehaviour {
+
+    private static float MAX_SPEED = 5f;
+
+    public bool isGravityHat;
+
+    private UnityJellySprite jellySprite;
+    private GameObject body;
+
+    void Start() {
+        if (isGravityHat) {
+            jellySprite = GetComponent<UnityJellySprite>();
+        }
+    }
+
+    void Update() {
+    }
+
+    private void ManageSpeed() {
+        // Despite the names, these compare plain speeds, not squared ones.
+        float maxSpeedSqr = MAX_SPEED;
+        if (isGravityHat) {
+            // Hats are jelly sprites, so each reference point body is limited separately.
+            foreach (JellySprite.ReferencePoint jsrp in jellySprite.ReferencePoints) {
+                Vector2 velocity = jsrp.Body2D.velocity;
+                float  speedSqr = velocity.magnitude;
+
+                if (speedSqr > maxSpeedSqr) {
+                    jsrp.Body2D.velocity = velocity.normalized * maxSpeedSqr;
+                }
+
+                jsrp.Body2D.gravityScale = 1;
+            }
+        } else {
+            foreach (Rigidbody2D rb2d in body.GetComponentsInChildren<Rigidbody2D>()) {
+                Vector2 velocity = rb2d.velocity;
+                float  speedSqr = velocity.magnitude;
+
+                if (speedSqr > maxSpeedSqr) {
+                    rb2d.velocity = velocity.normalized * maxSpeedSqr;
+                }
+
+                rb2d.gravityScale = 1;
+            }
+        }
+    }
+}
