@@ -29,7 +29,7 @@ public class BlockExploderController : BlockDefaultController
 			{
 				// Detach runs before the push so the force acts on a player no longer held by the
 				// joint.
-				Detach ();
+				playerController.DetachFromBlock ();
 				Vector2 toPlayerDirection = (playerTransform.position - transform.position).normalized;
 				playerTransform.GetComponent<UnityJellySprite> ().AddForce (toPlayerDirection * 10000);
 			}

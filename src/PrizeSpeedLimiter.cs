@@ -15,10 +15,13 @@ public class PrizeSpeedLimiter : MonoBehaviour {
     void Start() {
         if (isGravityHat) {
             jellySprite = GetComponent<UnityJellySprite>();
+        } else {
+            body = gameObject;
         }
     }
 
     void Update() {
+        ManageSpeed();
     }
 
     private void ManageSpeed() {

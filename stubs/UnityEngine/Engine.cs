@@ -152,6 +152,12 @@ namespace StandIn
 		/// <summary>Forgets every object, scene and setting, for a fresh start.</summary>
 		public static void Reset()
 		{
+			foreach (GameObject root in roots.ToArray())
+				foreach (GameObject go in Walk(root))
+				{
+					go.destroyed = true;
+					foreach (Component c in go.components) c.destroyed = true;
+				}
 			roots.Clear(); behaviours.Clear(); components.Clear(); pendingDestroy.Clear(); timers.Clear();
 			scenes.Clear(); sceneOrder.Clear(); pendingActivation.Clear(); Errors.Clear();
 			buildDepth = 0; pendingLoad = null;
@@ -382,12 +388,14 @@ namespace StandIn
 			}
 			foreach (Component c in source.components)
 			{
-				if (c is Transform || c.destroyed) continue;
+				if (c is Transform || c.destroyed || pendingDestroy.Contains(c)) continue;
 				Component cc = (Component)Activator.CreateInstance(c.GetType(), true);
 				copy.Attach(cc);
 				map[c] = cc;
 			}
-			foreach (Transform child in source.transform.children) CloneTree(child.gameObject, copy.transform, map);
+			// What is already waiting to be destroyed is not copied.
+			foreach (Transform child in source.transform.children)
+				if (!pendingDestroy.Contains(child.gameObject)) CloneTree(child.gameObject, copy.transform, map);
 			foreach (Component cc in copy.components)
 				if (!(cc is Transform)) ComponentAddedQuiet(cc);
 			return copy;
@@ -540,6 +548,7 @@ namespace StandIn
 		private static readonly HashSet<string> buttonsBefore = new HashSet<string>();
 		private static readonly HashSet<string> buttonsNow = new HashSet<string>();
 		private static bool mouseNow;
+		private static GameObject clickTarget;
 
 		public static Vector3 MousePosition;
 		public static Vector3 Acceleration;
@@ -559,13 +568,20 @@ namespace StandIn
 			if (held) buttons.Add(name); else buttons.Remove(name);
 		}
 
-		/// <summary>Touches a UI object: the press lands on it (the event system selects it) and a
-		/// button on it is clicked if it is interactable.</summary>
+		/// <summary>Taps a UI object, as a finger does: the press lands on it in the next frame (the
+		/// event system selects it, scripts see the mouse go down), and in the frame after that the
+		/// finger lifts and a button on it is clicked, or a toggle on it flipped, if interactable.</summary>
 		public static void Click(GameObject uiObject)
 		{
 			mouseHeld = true;
+			clickTarget = uiObject;
 			if (UnityEngine.EventSystems.EventSystem.current == null) new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
 			UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(uiObject);
+		}
+
+		private static void Release(GameObject uiObject)
+		{
+			mouseHeld = false;
 			UnityEngine.UI.Button button = uiObject.GetComponent<UnityEngine.UI.Button>();
 			if (button != null && button.interactable && button.isActiveAndEnabled) button.onClick.Invoke();
 			UnityEngine.UI.Toggle toggle = uiObject.GetComponent<UnityEngine.UI.Toggle>();
@@ -574,6 +590,12 @@ namespace StandIn
 
 		internal static void BeginFrame()
 		{
+			if (clickTarget != null && mouseNow)
+			{
+				GameObject target = clickTarget;
+				clickTarget = null;
+				Release(target);
+			}
 			mouseWasHeld = mouseNow;
 			mouseNow = mouseHeld;
 			buttonsBefore.Clear();
@@ -585,6 +607,7 @@ namespace StandIn
 		internal static void Reset()
 		{
 			mouseHeld = mouseWasHeld = mouseNow = false;
+			clickTarget = null;
 			buttons.Clear(); buttonsBefore.Clear(); buttonsNow.Clear();
 			MousePosition = Vector3.zero;
 			Acceleration = Vector3.zero;

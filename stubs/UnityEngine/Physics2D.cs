@@ -116,11 +116,26 @@ namespace UnityEngine
 	{
 		public static Vector2 gravity = new Vector2(0, -9.81f);
 		private static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+		private static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
 
 		internal static void Reset()
 		{
 			gravity = new Vector2(0, -9.81f);
 			touching.Clear();
+			ignoredLayers.Clear();
+		}
+
+		/// <summary>The project's layer collision matrix: colliders on these two layers never touch.</summary>
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			(int, int) key = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
+			if (ignore) ignoredLayers.Add(key); else ignoredLayers.Remove(key);
+		}
+
+		private static bool Ignored(Collider2D a, Collider2D b)
+		{
+			int la = a.gameObject.layer, lb = b.gameObject.layer;
+			return ignoredLayers.Contains((Math.Min(la, lb), Math.Max(la, lb)));
 		}
 
 		private static bool Live(Component c) { return !c.destroyed && c.gameObject.activeInHierarchy; }
@@ -140,7 +155,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < colliders.Count; j++)
 				{
 					Collider2D a = colliders[i], b = colliders[j];
-					if (a.transform.root == b.transform.root || !Overlap(a, b)) continue;
+					if (a.transform.root == b.transform.root || Ignored(a, b) || !Overlap(a, b)) continue;
 					(Collider2D, Collider2D) key = a.instanceId < b.instanceId ? (a, b) : (b, a);
 					now.Add(key);
 					if (!touching.Contains(key)) entered.Add(key);

@@ -171,8 +171,9 @@ namespace UnityEngine
 	}
 
 	/// <summary>Holds its parameters. The clips are not in the repository: the host registers, per
-	/// trigger or state name, what the clip does (a message sent to this object after the clip's
-	/// length, or a state machine behaviour entered), through On and OnEnter.</summary>
+	/// trigger or state name, what the clip does (a message sent to this object or a change made to
+	/// it after the clip's length, or a state machine behaviour entered), through On and OnEnter.
+	/// Clones share their prefab's clips, as they share its controller.</summary>
 	public sealed class Animator : Behaviour
 	{
 		[NonSerialized] private readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
@@ -186,9 +187,17 @@ namespace UnityEngine
 		/// unscaled time.</summary>
 		public void On(string triggerOrState, string message, float delay = 0)
 		{
+			On(triggerOrState, delay, a => a.SendMessage(message, null, SendMessageOptions.DontRequireReceiver));
+		}
+
+		/// <summary>Stand-in hook: when <paramref name="triggerOrState"/> fires, the clip does
+		/// <paramref name="clip"/> to this animator after <paramref name="delay"/> seconds of
+		/// unscaled time (such as fading a text out), if it is still active.</summary>
+		public void On(string triggerOrState, float delay, Action<Animator> clip)
+		{
 			Add(triggerOrState, a => Engine.After(delay, () =>
 			{
-				if (!a.destroyed && a.gameObject.activeInHierarchy) a.SendMessage(message, null, SendMessageOptions.DontRequireReceiver);
+				if (!a.destroyed && a.gameObject.activeInHierarchy) clip(a);
 			}));
 		}
 
