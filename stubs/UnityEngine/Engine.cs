@@ -149,15 +149,11 @@ namespace StandIn
 				foreach (GameObject g in Walk(child.gameObject)) yield return g;
 		}
 
-		/// <summary>Forgets every object, scene and setting, for a fresh start.</summary>
+		/// <summary>Ends the program, as quitting does (every object is disabled and destroyed), then
+		/// forgets every scene and setting, for a fresh start.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject root in roots.ToArray())
-				foreach (GameObject go in Walk(root))
-				{
-					go.destroyed = true;
-					foreach (Component c in go.components) c.destroyed = true;
-				}
+			foreach (GameObject root in roots.ToArray()) DestroyObject(root);
 			roots.Clear(); behaviours.Clear(); components.Clear(); pendingDestroy.Clear(); timers.Clear();
 			scenes.Clear(); sceneOrder.Clear(); pendingActivation.Clear(); Errors.Clear();
 			buildDepth = 0; pendingLoad = null;
@@ -708,11 +704,7 @@ namespace UnityEngine
 			return new AsyncOperation();
 		}
 
-		public static void OpenURL(string url)
-		{
-			OpenedUrls.Add(url);
-			Debug.Log("OpenURL " + url);
-		}
+		public static void OpenURL(string url) { OpenedUrls.Add(url); }
 
 		internal static void Reset()
 		{
