@@ -11,8 +11,6 @@ namespace Example
 		public static void Build()
 		{
 			Shared.Setup();
-			Random.InitState(int.Parse(System.Environment.GetEnvironmentVariable("SEED") ?? "21"));
-			GameResourceManager.Instance.blocksPrefabs.Remove("RockRoper");
 			Camera camera = Make.Camera(16, new Vector3(0, 0, -10));
 			CameraFollowInGame follow = camera.gameObject.AddComponent<CameraFollowInGame>();
 			follow.minXAndY = new Vector2(-1000, -100000);
@@ -146,6 +144,8 @@ namespace Example
 				Make.Text(table + "/NoConnectionIcon", board, "NO CONNECTION");
 				Make.Text(table + "/LoadingIcon", board, "LOADING...");
 			}
+			board.Find("Social").gameObject.SetActive(false);
+			board.Find("Global").gameObject.SetActive(false);
 			LeaderboardController leaderboard = board.gameObject.AddComponent<LeaderboardController>();
 			string[] tabs = { "LOCAL", "FRIENDS", "WORLD" };
 			for (int i = 0; i < 3; i++)
@@ -187,6 +187,7 @@ namespace Example
 			ads.transform.Find("EnabledLabel/Text").GetComponent<Text>().text = "WATCH A VIDEO";
 			ads.transform.Find("DisabledLabel/Text").GetComponent<Text>().text = "NO VIDEO";
 			ads.onClick.AddListener(ads.gameObject.AddComponent<AdsButtonController>().WatchAds);
+			foreach (Button button in new[] { gift, prize, ads }) button.transform.Find("EnabledLabel").gameObject.SetActive(false);
 
 			MenuButtonsController buttons = Make.Ui("Menu", end).AddComponent<MenuButtonsController>();
 			Label(Make.Button("BtnPlay", buttons.transform, buttons.MenuClicked), "PLAY AGAIN");
@@ -217,6 +218,7 @@ namespace Example
 			Make.Button("BtnOk", ask.transform, review.OkClicked);
 			Make.Button("BtnNotNow", ask.transform, review.NotNowClicked);
 			Make.Button("BtnNever", ask.transform, review.NeverClicked);
+			ask.SetActive(false);
 			RankUpgradeController controller = panel.AddComponent<RankUpgradeController>();
 			controller.rankSprites = new Sprite[GameConstants.MAX_RANK + 1];
 			for (int i = 0; i < controller.rankSprites.Length; i++) controller.rankSprites[i] = Make.Sprite("Rank" + i);
@@ -236,7 +238,7 @@ namespace Example
 			Transform rock = null;
 			foreach (GameObject block in GameObject.FindGameObjectsWithTag(GameConstants.TAG_BLOCK))
 				if (rock == null || block.transform.position.y > rock.position.y) rock = block.transform;
-			Print("the first rock, {0}, waits at {1}, under the player at {2}", rock.name, rock.position, player.transform.position);
+			Say("the first rock, {0}, waits at {1}, under the player at {2}", rock.name, rock.position, player.transform.position);
 			float start = Time.time, releasedAt = 0, shotAt = 0, status = 0, seenAt = 0;
 			int comets = 0;
 			List<LimbController> limbs = new List<LimbController>(player.GetBody().GetComponentsInChildren<LimbController>());
@@ -246,7 +248,7 @@ namespace Example
 				if (GameObject.Find(BOOST + "/ReadyTag") != null) Host.Tap(BOOST + "/BtnStartBoost");
 				bool attached = player.attachedBlock != null;
 				if (attached) releasedAt = Time.time;
-				if (tracker.targetToShoot != null && Time.time - shotAt > 0.5f)
+				if (tracker.targetToShoot != null && Time.time - shotAt > (player.GetBullets() > 0 ? 0.5f : 3f))
 				{
 					shotAt = Time.time;
 					Host.Press();
@@ -256,19 +258,21 @@ namespace Example
 					Host.Press();
 				}
 				Host.Run(0.2f);
-				int active = Object.FindObjectsOfType<CometController>().Length;
-				if (active > comets) Print("a comet lies in wait at depth {0}", GameData.Instance.GetDepth() + 25);
-				comets = active;
+				CometController[] active = Object.FindObjectsOfType<CometController>();
+				float lowest = 0;
+				foreach (CometController comet in active) lowest = Mathf.Min(lowest, comet.transform.position.y);
+				if (active.Length > comets) Say("a comet lies in wait at depth {0:F0}", -lowest);
+				comets = active.Length;
 				if (player.IsInBoostMode() != boosting)
-					Print((boosting = player.IsInBoostMode()) ? "boost: diving for {0} s" : "the boost ran out", player.GetBoostTimeLeft());
+					Say((boosting = player.IsInBoostMode()) ? "boost: diving for {0} s" : "the boost ran out", player.GetGravityHatProperties().boostDuration);
 				foreach (LimbController limb in limbs.ToArray())
-					if (limb.floating && limbs.Remove(limb)) Print("{0} broke off", limb.name);
+					if (limb.floating && limbs.Remove(limb)) Say("{0} broke off", limb.name);
 				if (Camera.main.transform.InverseTransformPoint(player.transform.position).y > -Camera.main.orthographicSize) seenAt = Time.time;
 				if (Time.time - seenAt > 3 || Time.time - start > 75)
 				{
 					// The falling player has left the camera behind (or the run goes on too long):
 					// a rock drifts into the path of a limb.
-					if (!steering) Print("the player is out of sight: a rock drifts into its path");
+					if (!steering) Say("the player is out of sight: a rock drifts into its path");
 					steering = true;
 					LimbController limb = player.GetBody().GetComponentInChildren<LimbController>();
 					PoolManager.Instance.SpawnObject("Rock").transform.position = limb.transform.position + Vector3.down * 2;
@@ -277,9 +281,8 @@ namespace Example
 				if (Time.time >= status)
 				{
 					status = Time.time + 5;
-					Print("ammo {0}/{1}, boost charge {2:P0}{3}, limbs {4}, rocks {5}, targets {6}", player.GetBullets(), 2 + player.GetCharacterProperties().gunAmmo,
-						GameObject.Find(BOOST + "/Charge").transform.localScale.x, player.IsInBoostMode() ? " (boosting)" : "",
-						limbs.Count,
+					Say("ammo {0}/{1}, boost charge {2:P0}, limbs {3}, rocks {4}, targets {5}", player.GetBullets(), 2 + player.GetCharacterProperties().gunAmmo,
+						GameObject.Find(BOOST + "/Charge").transform.localScale.x, limbs.Count,
 						GameObject.FindGameObjectsWithTag(GameConstants.TAG_BLOCK).Length, GameObject.FindGameObjectsWithTag(GameConstants.TAG_TARGET).Length);
 				}
 			}
@@ -288,7 +291,7 @@ namespace Example
 			{
 				Host.Run(1);
 				GameObject.Find("/Canvas/Highscore/Background/PlayerName").GetComponent<InputField>().text = "ACE";
-				Print("type the name ACE");
+				Say("type the name ACE");
 				Host.Tap("/Canvas/Highscore/Background/BtnOk");
 			}
 			Host.Run(1);
@@ -308,10 +311,11 @@ namespace Example
 			Host.Tap("/Canvas/End/Stats/Watch/PanelMenu/BtnRocksHarpooned");
 			Host.Tap("/Canvas/End/Stats/BtnClose");
 			Host.Run(1);
+			Say("the stats watch is {0}, time scale {1}", GameObject.Find("/Canvas/End/Stats") == null ? "put away" : "still out", Time.timeScale);
 			Host.Tap("/Canvas/End/BtnGift");
 			Host.Tap("/Canvas/End/BtnPrize");
 			Host.Tap("/Canvas/End/BtnAds");
-			Print("the gift, prize and ads buttons can be pressed: {0}, {1}, {2}", GameObject.Find("/Canvas/End/BtnGift").GetComponent<Button>().interactable,
+			Say("the gift, prize and ads buttons can be pressed: {0}, {1}, {2}", GameObject.Find("/Canvas/End/BtnGift").GetComponent<Button>().interactable,
 				GameObject.Find("/Canvas/End/BtnPrize").GetComponent<Button>().interactable, GameObject.Find("/Canvas/End/BtnAds").GetComponent<Button>().interactable);
 			Host.Run(1);
 		}
@@ -329,9 +333,9 @@ namespace Example
 			return Mathf.Abs(offset.x) < 3 && offset.y < 0 && offset.y > -8;
 		}
 
-		private static void Print(string format, params object[] args)
+		private static void Say(string format, params object[] args)
 		{
-			Host.Print(string.Format("[{0,6:F2}s] ", Time.unscaledTime) + string.Format(format, args));
+			Host.Say(string.Format(format, args));
 		}
 	}
 }

@@ -33,6 +33,8 @@ namespace Example
 			// Without a folder for the player prefs, each run starts as a first install.
 			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("STANDIN_PREFS_DIR")))
 				Environment.SetEnvironmentVariable("STANDIN_PREFS_DIR", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "example-" + Guid.NewGuid().ToString("N")));
+			// The same scripted play gives the same run each time.
+			UnityEngine.Random.InitState(100);
 			Host.Start(scene);
 			Plays[scene]();
 			return StandIn.Engine.Errors.Count == 0 ? 0 : 1;

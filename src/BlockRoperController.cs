@@ -13,7 +13,7 @@ public class BlockRoperController : BlockDefaultController
 
 	protected override void Awake ()
 	{
-		// Does not call base.Awake, so fields set up there stay unset for this block.
+		base.Awake ();
 		this.ropePiecePrefab = (GameObject) Resources.Load("Prefabs/RopePiece", typeof(GameObject));
 	}
 

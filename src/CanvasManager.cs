@@ -97,13 +97,22 @@ public class CanvasManager : MonoBehaviour {
 		return objectivesPanel;
 	}
 
+	/// <summary>
+	/// Balloons live on the HUD; while it is hidden (the end screens) none are shown.
+	/// </summary>
 	public void ShowScore(long score, string format, Vector3 worldPosition) {
+		if (!hudPanel.activeInHierarchy) {
+			return;
+		}
 		GameObject balloon = PoolManager.Instance.SpawnObject("ScoreBalloon");
 		balloon.GetComponent<ScoreFollow>().pointToSeek = worldPosition;
 		balloon.GetComponentInChildren<Text>().text = string.Format(format, score);
 	}
 
 	public void ShowImpactBalloon(string text, Vector3 point) {
+		if (!hudPanel.activeInHierarchy) {
+			return;
+		}
 		GameObject balloon = PoolManager.Instance.SpawnObject("ImpactBalloon");
 		balloon.GetComponent<BalloonController>().pointToSeek = point;
 		balloon.GetComponentInChildren<Text>().text = text;

@@ -149,11 +149,11 @@ namespace StandIn
 				foreach (GameObject g in Walk(child.gameObject)) yield return g;
 		}
 
-		/// <summary>Ends the program, as quitting does (every object is disabled and destroyed), then
-		/// forgets every scene and setting, for a fresh start.</summary>
+		/// <summary>Ends the program, as quitting does (every object is disabled and destroyed, the
+		/// newest first), then forgets every scene and setting, for a fresh start.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject root in roots.ToArray()) DestroyObject(root);
+			for (int i = roots.Count - 1; i >= 0; i--) DestroyObject(roots[i]);
 			roots.Clear(); behaviours.Clear(); components.Clear(); pendingDestroy.Clear(); timers.Clear();
 			scenes.Clear(); sceneOrder.Clear(); pendingActivation.Clear(); Errors.Clear();
 			buildDepth = 0; pendingLoad = null;
