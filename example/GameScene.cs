@@ -19,9 +19,11 @@ namespace Example
 			camera.gameObject.AddComponent<ObjectTracker>().attackIndicators = new[] { Make.Sprite("Enemy"), Make.Sprite("Trash"), Make.Sprite("Victim") };
 			GameObject indicator = Make.Obj("AttackIndicator", camera.transform);
 			indicator.AddComponent<Animator>();
-			Make.SpriteRenderer(Make.Obj("Ring", indicator.transform), "Highlight");
-			Make.SpriteRenderer(Make.Obj("Arrows", indicator.transform), "Highlight");
-			Make.Obj("Earth", camera.transform, new Vector3(0, -30, 20)).AddComponent<EarthRotation>();
+			// The indicator starts as the enemy kind, as ObjectTracker assumes.
+			Make.SpriteRenderer(Make.Obj("Ring", indicator.transform), "Highlight").sprite = camera.GetComponent<ObjectTracker>().attackIndicators[0];
+			Make.SpriteRenderer(Make.Obj("Arrows", indicator.transform), "Highlight").sprite = camera.GetComponent<ObjectTracker>().attackIndicators[0];
+			GameObject earth = Make.Obj("Earth", camera.transform, new Vector3(0, -30, 20));
+			earth.AddComponent<EarthRotation>();
 			GameObject doll = Make.Obj("VoodooDoll", camera.transform, new Vector3(-10, 13, 10));
 			foreach (string limb in new[] { "ArmLeft", "ArmRight", "LegLeft", "LegRight" })
 			{
@@ -31,14 +33,16 @@ namespace Example
 			}
 			doll.AddComponent<VoodooDoll>();
 
-			Make.SpriteRenderer(Make.Obj("Background"), "Background").gameObject.AddComponent<ParallaxScroller>().scrollSpeed = 0.05f;
-			BackgroundRocksParallax rocks = Make.Obj<BackgroundRocksParallax>("BackgroundRocks");
+			// The backdrop rides with the camera and drifts against its travel; meteors fall to the Earth.
+			Make.SpriteRenderer(Make.Obj("Background", camera.transform, new Vector3(0, 0, 60)), "Background").gameObject.AddComponent<ParallaxScroller>().scrollSpeed = 0.05f;
+			BackgroundRocksParallax rocks = Make.Obj<BackgroundRocksParallax>("BackgroundRocks", camera.transform);
+			rocks.transform.localPosition = new Vector3(0, 0, 40);
 			rocks.scrollSpeed = 0.5f;
 			rocks.scale = 0.5f;
 			rocks.sortingOrder = -10;
 			rocks.gridSize = 3;
-			Make.Obj<StarFieldWarp>("StarField").starsCount = 20;
-			Make.Obj<MeteorShower>("MeteorShower");
+			Make.Obj<StarFieldWarp>("StarField", camera.transform).starsCount = 20;
+			Make.Obj<MeteorShower>("MeteorShower", earth.transform);
 			Make.Obj<PoolManager>("PoolManager");
 			Make.Obj<PlayerController>("PlayerSpawn");
 			Make.Obj<GameController>("GameController");

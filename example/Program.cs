@@ -34,7 +34,7 @@ namespace Example
 			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("STANDIN_PREFS_DIR")))
 				Environment.SetEnvironmentVariable("STANDIN_PREFS_DIR", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "example-" + Guid.NewGuid().ToString("N")));
 			// The same scripted play gives the same run each time.
-			UnityEngine.Random.InitState(100);
+			UnityEngine.Random.InitState(5);
 			Host.Start(scene);
 			Plays[scene]();
 			return StandIn.Engine.Errors.Count == 0 ? 0 : 1;

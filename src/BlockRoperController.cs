@@ -23,9 +23,10 @@ public class BlockRoperController : BlockDefaultController
 
 	public override void Detach()
 	{
+		bool held = currentState == BlockState.ATTACHED;
 		base.Detach();
-		// Rope pieces are destroyed only when the base detach leaves the block DISABLED.
-		if(currentState == BlockState.DISABLED)
+		// Letting go of a held block takes its rope pieces away.
+		if(held)
 		{
 			foreach(GameObject ropePiece in ropePieces)
 			{

@@ -81,10 +81,6 @@ public class GameData : MonoBehaviour {
 		CanvasManager.Instance.GetHUD().SetCoins(this.coins);
 	}
 
-	public int GetCoins() {
-		return coins;
-	}
-
 	/// <summary>
 	/// Hands the run's coins to the store; from now on coins go straight to the store.
 	/// </summary>
