@@ -20,8 +20,6 @@ namespace Tests
 		private const string SCREEN = "/TransitionCanvas/Transition";
 		private const float RAIL_Y = -0.5f;
 
-		private static bool Shown(string path) { return GameObject.Find(path) != null; }
-		private static string Label(string path) { return Find<Text>(path).text; }
 		private static int Coins() { return StoreManager.Instance.GetAvailableCoinsAcrossDevices(); }
 
 		/// <summary>A finger pressed at world (x, y), moved by dx over the frames, then lifted.</summary>

@@ -42,8 +42,6 @@ namespace Tests
 			FacebookManager.SetUpAccountForTest(null, null, null);
 		}
 
-		private static bool Shown(string path) { return GameObject.Find(path.TrimEnd('/')) != null; }
-		private static string Label(string path) { return Find<Text>(path).text; }
 		private static int Coins() { return StoreManager.Instance.GetAvailableCoinsAcrossDevices(); }
 		private static ProgressManager Progress { get { return ProgressManager.Instance; } }
 		private static GameData Data { get { return GameData.Instance; } }

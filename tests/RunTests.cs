@@ -24,8 +24,6 @@ namespace Tests
 		private static Vector3 Hat { get { return Player.transform.position; } }
 		private static Phase Now { get { return GameController.Instance.GetCurrentState(); } }
 		private static LimbController Limb(string name) { return Player.GetBody().transform.Find(name).GetComponent<LimbController>(); }
-		private static string Label(string path) { return Find<Text>(path).text; }
-		private static bool Shown(string path) { return GameObject.Find(path) != null; }
 		private static GameObject[] Tagged(string tag) { return GameObject.FindGameObjectsWithTag(tag); }
 
 		/// <summary>A run as the program starts it (at a rank reached by rank-ups), with randomness of

@@ -46,6 +46,18 @@ namespace Tests
 			return go.GetComponent<T>();
 		}
 
+		/// <summary>Whether an active object stands at <paramref name="path"/>.</summary>
+		protected static bool Shown(string path)
+		{
+			return GameObject.Find(path.TrimEnd('/')) != null;
+		}
+
+		/// <summary>The text the player reads at <paramref name="path"/>.</summary>
+		protected static string Label(string path)
+		{
+			return Find<UnityEngine.UI.Text>(path).text;
+		}
+
 		public void Dispose()
 		{
 			List<Exception> errors = new List<Exception>(Engine.Errors);

@@ -36,8 +36,6 @@ namespace Tests
 			MobileNative.HideLoading();
 		}
 
-		private static string Label(string path) { return Find<Text>(path).text; }
-		private static bool Shown(string path) { return GameObject.Find(path) != null; }
 		private static string Message() { return Shown(BOX + "Message") ? Label(BOX + "Title") + ": " + Label(BOX + "Message") : null; }
 		private static Sprite Photo(int i) { return SharedResourceManager.Instance.photoSprites[i]; }
 
