@@ -37,8 +37,8 @@ namespace Example
 		public static void Play()
 		{
 			Random.InitState(1);
-			StoreManager.Instance.AddCoins(150);
-			Host.Say("the player's 150 coins from earlier runs (StoreManager.AddCoins, as a saved game would hold them)");
+			StoreManager.Instance.AddCoins(250);
+			Host.Say("the player's 250 coins from earlier runs (StoreManager.AddCoins, as a saved game would hold them)");
 			Host.Run(0.5f);
 			Inside();
 
@@ -50,9 +50,9 @@ namespace Example
 			Shoot();
 			PrizeOMaticController round1 = Object.FindObjectOfType<PrizeOMaticController>();
 			Host.Tap("/Canvas/BtnRetry");
-			Host.RunUntil(() => { PrizeOMaticController c = Object.FindObjectOfType<PrizeOMaticController>(); return c != null && c != round1; }, 5);
+			bool refilled = Host.RunUntil(() => { PrizeOMaticController c = Object.FindObjectOfType<PrizeOMaticController>(); return c != null && c != round1; }, 5);
 			Host.Run(0.5f);
-			Host.Say("retry: the machine is filled again");
+			Host.Say(refilled ? "retry: the machine is filled again" : "retry refused: the machine stays as it was");
 			Inside();
 
 			Host.Say("tilt right, then left as long: the left column slides under the harpoon");

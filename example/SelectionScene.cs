@@ -109,22 +109,10 @@ namespace Example
 			Rail("the hat rail");
 			Projector();
 
-			Host.Say("back to the characters, leaving the unbought Senna centred; fling the rail to its end");
+			Host.Say("back to the characters, leaving the unbought Senna centred: the owned pair comes back");
 			Host.Tap("/Canvas/Selector");
 			Host.Run(1);
 			Projector();
-			Drag(1, -3, 6);
-			Host.Run(1.5f);
-			Rail("the character rail");
-			Projector();
-			int coins = StoreManager.Instance.GetAvailableCoinsAcrossDevices();
-			Host.Say("(the next line stands for the player tapping Buy and paying for cutie through the platform's store)");
-			Soomla.Store.SoomlaStore.CompletePurchaseForTest("cutie");
-			Host.Run(1);
-			Host.Say(string.Format("cutie owned: {0}; coins {1} -> {2}", StoreManager.Instance.IsItemEnabled("cutie"),
-				coins, StoreManager.Instance.GetAvailableCoinsAcrossDevices()));
-			Host.Tap("/Canvas/BtnShare");
-			Host.Say("shared: " + MobileNative.SharedScreenshots.Last());
 			Host.Tap("/Canvas/BtnPlay");
 			Host.RunUntil(() => Host.Scene == "LoadingSync", 5);
 			Host.Say(string.Format("saved choice: {0} with {1}", SettingsManager.Instance.GetCachedData().currentCharacter,

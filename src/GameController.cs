@@ -117,7 +117,6 @@ public class GameController : MonoBehaviour {
 		long score = data.GetScore();
 		data.FinishRun();
 		ProgressManager.Instance.ReportGameEvent(ProgressManager.GameEvent.RUN_FINISHED, score, data.GetDepth(), runSeconds);
-		ProgressManager.Instance.Save();
 
 		if (LeaderboardManager.Instance.IsLocalHighScore(score)) {
 			CanvasManager.Instance.ChangeState(CanvasManager.CanvasState.HIGHSCORE);
@@ -154,7 +153,8 @@ public class GameController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Half a screen above the camera's top edge, in camera space.
+	/// A quarter screen above the camera's top edge, in camera space: far enough that what the callers
+	/// compare to it (centres; a coin's height above the player, a few units off centre) is out of view.
 	/// </summary>
 	public float GetObjectRemovalHeight() {
 		return GetGameCameraOrthoSize() * 1.5f;

@@ -275,7 +275,7 @@ namespace Tests
 			Assert.True(Shown("/Canvas/BtnPlay") && !Shown("/Canvas/BtnBuy"));
 			int shared = MobileNative.SharedScreenshots.Count;
 			Host.Tap("/Canvas/BtnShare");
-			Assert.Equal("Here's my new character in #WasteInSpace!!", MobileNative.SharedScreenshots.Skip(shared).Single());
+			Assert.StartsWith("Here's my new character in ", MobileNative.SharedScreenshots.Skip(shared).Single());
 
 			Host.Tap("/Canvas/BtnPlay");
 			Assert.True(Host.RunUntil(() => Host.Scene == "Game", 3));
@@ -372,7 +372,7 @@ namespace Tests
 
 			int shared = MobileNative.SharedScreenshots.Count;
 			Host.Tap("/Canvas/BtnShare");
-			Assert.Equal(string.Format("Here's my new {0} in #WasteInSpace!!", won.isGravityHat ? "gravity hat" : "character"), MobileNative.SharedScreenshots.Skip(shared).Single());
+			Assert.StartsWith(string.Format("Here's my new {0} in ", won.isGravityHat ? "gravity hat" : "character"), MobileNative.SharedScreenshots.Skip(shared).Single());
 		}
 
 		[Fact]

@@ -1,12 +1,12 @@
 // Stand-in for the game's Facebook sign-in service (FacebookManager over the Facebook SDK): no one
-// is signed in, and Connect fails, unless a test sets up an account (SetUpAccountForTest).
+// is signed in, and Connect fails, unless the host sets up an account (SetUpAccountForTest).
 // Answers come at once, through the callback, before the call returns.
 using System;
 using UnityEngine;
 
 public class FacebookManager
 {
-    public enum RESULT { OK, CANCELLED, ERROR }
+    public enum RESULT { OK, ERROR }
 
     private static FacebookManager instance;
 
@@ -28,7 +28,7 @@ public class FacebookManager
     public string facebookName { get; private set; }
 
     /// <summary>
-    /// FOR TESTS ONLY: sets the Facebook account that Connect signs in (null userId: none) and signs
+    /// FOR THE HOST ONLY: sets the Facebook account that Connect signs in (null userId: none) and signs
     /// out, as on a fresh device.
     /// </summary>
     public static void SetUpAccountForTest(string userId, string name, string token)

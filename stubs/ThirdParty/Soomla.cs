@@ -9,11 +9,7 @@ namespace Soomla.Store
     /// <summary>The catalogue the game hands to the store at start.</summary>
     public interface IStoreAssets
     {
-        int GetVersion();
-        VirtualCurrency[] GetCurrencies();
         VirtualGood[] GetGoods();
-        VirtualCurrencyPack[] GetCurrencyPacks();
-        VirtualCategory[] GetCategories();
     }
 
     /// <summary>How an item is paid for.</summary>

@@ -1,5 +1,5 @@
 // Stand-in for the UI Extensions polygon graphic (UIPolygon, a UI shape drawn from vertex
-// distances): it draws nothing and keeps the outline it would draw.
+// distances): it draws nothing.
 
 namespace UnityEngine.UI.Extensions
 {
@@ -11,19 +11,6 @@ namespace UnityEngine.UI.Extensions
         /// </summary>
         public float[] VerticesDistances = { 1, 1, 1, 1, 1 };
 
-        /// <summary>The outline built by the last SetVerticesDirty, in units of the radius.</summary>
-        public Vector2[] Vertices { get; private set; }
-
-        /// <summary>Rebuilds the outline from VerticesDistances, as the real graphic rebuilds its mesh.</summary>
-        public void SetVerticesDirty()
-        {
-            int count = VerticesDistances.Length;
-            Vector2[] vertices = new Vector2[count];
-            for (int i = 0; i < count; i++) {
-                float angle = i * 2 * Mathf.PI / count;
-                vertices[i] = new Vector2(Mathf.Sin(angle), Mathf.Cos(angle)) * VerticesDistances[i];
-            }
-            Vertices = vertices;
-        }
+        public void SetVerticesDirty() { }
     }
 }

@@ -119,12 +119,6 @@ namespace StandIn
 			FlushDestroy();
 		}
 
-		/// <summary>Steps frames until <paramref name="seconds"/> of unscaled time have passed.</summary>
-		public static void Run(float seconds, float dt = 1f / 60f)
-		{
-			for (float t = 0; t < seconds - 1e-6f; t += dt) Step(dt);
-		}
-
 		/// <summary>Tells every script the application was paused or resumed.</summary>
 		public static void SendApplicationPause(bool paused)
 		{
@@ -497,7 +491,7 @@ namespace StandIn
 
 		internal static void CancelScheduled(MonoBehaviour mb, string method)
 		{
-			timers.RemoveAll(t => t.owner == mb && t.method != null && (method == null || t.method == method));
+			timers.RemoveAll(t => t.owner == mb && t.method == method);
 		}
 
 		/// <summary>Runs <paramref name="action"/> after <paramref name="delay"/> seconds of unscaled time
@@ -635,7 +629,6 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
 		public static float timeSinceLevelLoad { get { return scaledTime - levelLoadTime; } }
-		public static int frameCount { get; private set; }
 
 		internal static void Advance(float dt)
 		{
@@ -643,7 +636,6 @@ namespace UnityEngine
 			realTime += dt;
 			frameDelta = dt * timeScale;
 			scaledTime += frameDelta;
-			frameCount++;
 		}
 
 		internal static void Reset()
@@ -651,7 +643,6 @@ namespace UnityEngine
 			scaledTime = realTime = frameDelta = realDelta = fixedTime = levelLoadTime = 0;
 			fixedDeltaTime = 0.02f;
 			timeScale = 1f;
-			frameCount = 0;
 		}
 	}
 
@@ -681,10 +672,7 @@ namespace UnityEngine
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get { return StandIn.Engine.pendingLoad == null; } }
-	}
+	public class AsyncOperation : YieldInstruction { }
 
 	public static class Application
 	{
@@ -764,14 +752,9 @@ namespace UnityEngine
 		private static string Get(string key, char type) { return Values.TryGetValue(key, out string v) && v[0] == type ? v.Substring(1) : null; }
 
 		public static int GetInt(string key, int defaultValue = 0) { string v = Get(key, 'i'); return v == null ? defaultValue : int.Parse(v); }
-		public static float GetFloat(string key, float defaultValue = 0) { string v = Get(key, 'f'); return v == null ? defaultValue : float.Parse(v, System.Globalization.CultureInfo.InvariantCulture); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, 's') ?? defaultValue; }
 		public static void SetInt(string key, int value) { Values[key] = "i" + value; }
-		public static void SetFloat(string key, float value) { Values[key] = "f" + value.ToString("R", System.Globalization.CultureInfo.InvariantCulture); }
 		public static void SetString(string key, string value) { Values[key] = "s" + value; }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); }
-		public static void DeleteAll() { Values.Clear(); }
 
 		public static void Save()
 		{
@@ -783,7 +766,6 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static void Log(object message) { Console.Error.WriteLine("[log] " + message); }
 		public static void LogWarning(object message) { Console.Error.WriteLine("[warning] " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine("[error] " + message); }
 		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
@@ -795,8 +777,5 @@ namespace UnityEngine
 namespace UnityEngine.SceneManagement
 {
 	// The scripts import this namespace; the stand-in's loading lives in Application.
-	public static class SceneManager
-	{
-		public static void LoadScene(string sceneName) { Application.LoadLevel(sceneName); }
-	}
+	public static class SceneManager { }
 }

@@ -17,8 +17,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
 
-		public int GetInstanceID() { return instanceId; }
-
 		private static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 
 		public static bool operator ==(Object a, Object b)
@@ -29,8 +27,6 @@ namespace UnityEngine
 		}
 
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-
-		public static implicit operator bool(Object o) { return !IsNull(o); }
 
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
 
@@ -91,8 +87,6 @@ namespace UnityEngine
 		internal bool keepOnLoad;
 		private Transform transformComponent;
 		private string tagName = "Untagged";
-
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name, params Type[] components)
 		{
@@ -284,7 +278,6 @@ namespace UnityEngine
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return go.GetComponentsInChildren(type, includeInactive); }
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
@@ -332,7 +325,6 @@ namespace UnityEngine
 		internal bool awoken, started, onEnableSent;
 
 		public void Invoke(string methodName, float time) { Engine.Schedule(this, methodName, time); }
-		public void CancelInvoke() { Engine.CancelScheduled(this, null); }
 		public void CancelInvoke(string methodName) { Engine.CancelScheduled(this, methodName); }
 
 		public Coroutine StartCoroutine(IEnumerator routine)
@@ -363,9 +355,9 @@ namespace UnityEngine
 		internal void CopyPose(Transform from) { localPos = from.localPos; localRot = from.localRot; localScl = from.localScl; }
 
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
-		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
+		public Quaternion localRotation { set { localRot = value; } }
 		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
-		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
+		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } }
 
 		public Vector3 position
 		{

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's camera, rendering data, particles, animator and audio, written
 // for this project's scripts. Nothing is drawn or heard: renderers hold their data, the camera does
-// its orthographic math, particle systems and audio sources record what was played, and an
+// its orthographic math, a particle system is alive for its start lifetime after Play, and an
 // animator holds its parameters and runs the clip events its host registered for it.
 using System;
 using System.Collections.Generic;
@@ -70,14 +70,11 @@ namespace UnityEngine
 
 		public Material(Shader shader) { this.shader = shader; name = shader.name; }
 		public Material(Material source) { shader = source.shader; name = source.name; properties = new Dictionary<string, object>(source.properties); }
-		private Material() { }
 
 		public void SetColor(string property, Color value) { properties[property] = value; }
 		public Color GetColor(string property) { return properties.TryGetValue(property, out object v) ? (Color)v : Color.white; }
 		public void SetFloat(string property, float value) { properties[property] = value; }
-		public float GetFloat(string property) { return properties.TryGetValue(property, out object v) ? (float)v : 0; }
 		public void SetTextureScale(string property, Vector2 scale) { properties[property + "_Scale"] = scale; }
-		public Vector2 GetTextureScale(string property) { return properties.TryGetValue(property + "_Scale", out object v) ? (Vector2)v : Vector2.one; }
 	}
 
 	public class Renderer : Component
@@ -106,8 +103,6 @@ namespace UnityEngine
 			}
 			set { shared = value; instanced = true; }
 		}
-
-		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
 
 	public sealed class SpriteRenderer : Renderer
@@ -115,7 +110,7 @@ namespace UnityEngine
 		public Sprite sprite;
 		public Color color = Color.white;
 
-		public override Bounds bounds
+		public Bounds bounds
 		{
 			get
 			{
@@ -131,15 +126,12 @@ namespace UnityEngine
 	public sealed class LineRenderer : Renderer
 	{
 		private Vector3[] positions = new Vector3[0];
-		public Color startColor = Color.white, endColor = Color.white;
-		public float startWidth = 1f, endWidth = 1f;
 
 		public void SetVertexCount(int count) { Array.Resize(ref positions, count); }
-		public int positionCount { get { return positions.Length; } }
 		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
 		public Vector3 GetPosition(int index) { return positions[index]; }
-		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
-		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+		public void SetColors(Color start, Color end) { }
+		public void SetWidth(float start, float end) { }
 	}
 
 	public sealed class TrailRenderer : Renderer
@@ -155,11 +147,7 @@ namespace UnityEngine
 		public float startLifetime = 1f;
 		private float playedAt = float.NegativeInfinity;
 
-		public int PlayCount { get; private set; }
-
-		public void Play() { playedAt = Time.time; PlayCount++; }
-		public void Stop() { playedAt = float.NegativeInfinity; }
-		public bool isPlaying { get { return IsAlive(); } }
+		public void Play() { playedAt = Time.time; }
 		public bool IsAlive() { return Time.time - playedAt < startLifetime; }
 	}
 
@@ -178,9 +166,6 @@ namespace UnityEngine
 	{
 		[NonSerialized] private readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		private readonly Dictionary<string, List<Action<Animator>>> clips = new Dictionary<string, List<Action<Animator>>>();
-
-		/// <summary>Every trigger set and state played, in order.</summary>
-		public readonly List<string> Fired = new List<string>();
 
 		/// <summary>Stand-in hook: when <paramref name="triggerOrState"/> fires, the clip sends
 		/// <paramref name="message"/> to this object after <paramref name="delay"/> seconds of
@@ -216,7 +201,6 @@ namespace UnityEngine
 
 		private void Fire(string key)
 		{
-			Fired.Add(key);
 			if (!enabled || !gameObject.activeInHierarchy || !clips.TryGetValue(key, out List<Action<Animator>> list)) return;
 			foreach (Action<Animator> clip in list.ToArray())
 			{
@@ -229,25 +213,20 @@ namespace UnityEngine
 		public void SetBool(string name, bool value) { parameters[name] = value; }
 		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
 		public void SetInteger(string name, int value) { parameters[name] = value; }
-		public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) ? (int)v : 0; }
 		public void Play(string stateName) { Fire(stateName); }
 	}
 
 	public sealed class AudioClip : Object { }
 
-	/// <summary>Records what it played, at what volume (see Played).</summary>
 	public sealed class AudioSource : Behaviour
 	{
 		public AudioClip clip;
 		public float volume = 1f;
 		public bool loop;
-		public bool mute;
 		public bool isPlaying { get; private set; }
 
-		public readonly List<(AudioClip clip, float volume)> Played = new List<(AudioClip, float)>();
-
-		public void Play() { isPlaying = true; Played.Add((clip, volume)); }
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { Played.Add((clip, volume * volumeScale)); }
+		public void Play() { isPlaying = true; }
+		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
 		public void Stop() { isPlaying = false; }
 	}
 }
