@@ -8,7 +8,8 @@ namespace Example
 {
 	/// <summary>Settings: sound and reminder switches, the online name and picture, the Facebook link
 	/// (with the choice of player when the account is another player's), restoring purchases, the
-	/// version, credits and tutorial; closing saves and goes on through LoadingSync.</summary>
+	/// version, credits and tutorial; closing saves and goes on through LoadingSync, which after a
+	/// switch to the other player takes in that player's coins and rank.</summary>
 	public static class SettingsScene
 	{
 		private const string ROOT = "/Canvas/Settings/";
@@ -136,6 +137,27 @@ namespace Example
 			Host.Tap(PANEL + "BtnClose");
 			Host.RunUntil(() => Host.Scene == "LoadingSync", 5);
 			State("saved settings");
+			Synced();
+
+			Host.Say("(on another device, player-2 takes the Facebook link back; the settings are opened again)");
+			other.facebookId = "fb-1001";
+			Engine.LoadScene("Settings");
+			Host.Run(1);
+			Host.Tap(SOCIAL);
+			Ok();
+			Host.Tap(SOCIAL);
+			Host.Tap(ROOT + "SwitchPanel/BtnSwitch");
+			Ok();
+			Synced();
+		}
+
+		/// <summary>Once in the Game scene after LoadingSync: the coins and rank (as the switch panel
+		/// shows it) of the game and of this device's player on the server.</summary>
+		private static void Synced()
+		{
+			Host.RunUntil(() => Host.Scene == "Game", 5);
+			GameSparksCloudManager.Instance.GetPlayerData(player => Host.Say(string.Format("game: {0} COINS, RANK {1}; server, {2}: {3} COINS, RANK {4}",
+				StoreManager.Instance.GetAvailableCoinsAcrossDevices(), ProgressManager.Instance.rank + 1, player["id"], player["coins"], (int)player["rank"] + 1)));
 		}
 
 		private static void Type(string name)

@@ -257,7 +257,7 @@ public class ProgressManager : MonoBehaviour {
 	}
 
 	/// <summary>The objectives of the current rank, from zero.</summary>
-	private void LoadObjectives() {
+	public void LoadObjectives() {
 		activeObjectives = new Dictionary<int, ObjectiveDef>();
 		foreach (ObjectiveDef template in OBJECTIVES[rank]) {
 			activeObjectives.Add(template.id, Objective(template.id, template.gameMetric, template.countType, template.targetValue));

@@ -304,6 +304,7 @@ public class SettingsController : MonoBehaviour {
 		GameSparksCloudManager.Instance.LinkToSocial(CloudConstants.SocialPlatform.FACEBOOK, FacebookManager.Instance.GetCurrentAccessToken (), true, delegate(CloudConstants.LinkResult linkResult, IDictionary<string, object> map) {
 			if (linkResult == CloudConstants.LinkResult.OK) {
 				noTouchGlass.SetActive (false);
+				LoadingController.takeInCloudProgress = true;
 				MessageBox.Instance.Show("INFO", "Facebook connect completed.\nYour data has been synced with cloud progress.", delegate {
 					SoundManager.Instance.StopLoopableSFX ();
 					TransitionManager.Instance.TransitionTo ("LoadingSync");

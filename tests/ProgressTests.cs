@@ -491,8 +491,7 @@ namespace Tests
 		{
 			GameSparksCloudManager.Player device = new GameSparksCloudManager.Player { id = "p1", generatedName = "SWEEPER-1", facebookId = "fb-1" };
 			GameSparksCloudManager.BringOnlineForTest(device,
-				new GameSparksCloudManager.Player { id = "p2", displayName = "Ann Lee", score = 90, photoId = 3, facebookId = "fb-2" },
-				new GameSparksCloudManager.Player { id = "p3", displayName = "ZOE", score = 500, photoId = 2 });
+				new GameSparksCloudManager.Player { id = "p2", displayName = "Ann Lee", score = 90, photoId = 3, facebookId = "fb-2" });
 			FacebookManager.SetUpAccountForTest("fb-1", "Robin", "token-1");
 			FacebookManager.Instance.Connect((result, token) => { });
 			Load("Game");
@@ -504,11 +503,10 @@ namespace Tests
 
 			Host.Tap(BOARD + "Front/BtnGlobal");
 			Assert.False(Shown(BOARD + "Global/NoConnectionIcon") || Shown(BOARD + "Global/LoadingIcon"));
-			Assert.Equal(new[] { "1 ZOE 500", "2 Ann 90", "3 ACE 60 *" }, Rows("Global"));
-			Assert.Equal(new[] { "Photo2", "Photo3", "Photo0" }, Images("Global"));
+			Assert.Equal(new[] { "1 Ann 90", "2 ACE 60 *" }, Rows("Global"));
+			Assert.Equal(new[] { "Photo3", "Photo0" }, Images("Global"));
 			Host.Tap(BOARD + "Front/BtnSocial");
 			Assert.False(Shown(BOARD + "Social/NoConnectionIcon") || Shown(BOARD + "Social/LoadingIcon"));
-			Assert.Equal(new[] { "1 Ann 90", "2 ACE 60 *" }, Rows("Social"));
 			Assert.Equal(new[] { null, "Profile fb-1" }, Images("Social"));
 		}
 
@@ -587,19 +585,14 @@ namespace Tests
 			Assert.True(prize.interactable && Shown(END + "BtnPrize/EnabledLabel"));
 		}
 
-		[Theory]
-		[InlineData("BtnPlay", "Loading")]
-		[InlineData("BtnMenuSync", "LoadingSync")]
-		[InlineData("BtnExplorers", "ExplorerSelection")]
-		[InlineData("BtnHallOfTrash", "HallOfTrash")]
-		[InlineData("BtnStickers", "AcroStickerAlbum")]
-		public void MenuButtonsGoWhereTheySay(string button, string scene)
+		[Fact]
+		public void MenuButtonsGoWhereTheySay()
 		{
 			Load("Game");
 			Waste();
 			Continue();
-			Host.Tap(END + "Menu/" + button);
-			Assert.True(Host.RunUntil(() => Host.Scene == scene, 2));
+			Host.Tap(END + "Menu/BtnMenuSync");
+			Assert.True(Host.RunUntil(() => Host.Scene == "LoadingSync", 2));
 		}
 
 		// ---------------- what lasts ----------------

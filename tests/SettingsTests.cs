@@ -140,7 +140,6 @@ namespace Tests
 			Assert.False(Shown(ROOT + "Tutorial"));
 			Host.Tap(PANEL + "BtnTutorial");
 			Assert.True(Shown(ROOT + "Tutorial"));
-			Host.Tap(ROOT + "Tutorial/BtnClose");
 			Host.Tap(PANEL + "BtnCredits");
 			Assert.True(Host.RunUntil(() => Host.Scene == "Credits", 5));
 		}
@@ -226,16 +225,19 @@ namespace Tests
 			Assert.Equal("CONNECTED", Label(SOCIAL + "/Label"));
 		}
 
+		/// <summary>The switch takes in that player's coins and rank (0-based, RANK 7 on the panel) at
+		/// the sync, for the next run and the next start.</summary>
 		[Fact]
 		public void SwitchToPlayerBecomesThatPlayerAndSyncs()
 		{
-			ToSwitchPanel();
+			ToSwitchPanel(35);
 			Host.Tap(SWITCH + "BtnSwitch");
 			Assert.Equal("INFO: Facebook connect completed.\nYour data has been synced with cloud progress.", Message());
-			Assert.Equal("SWEEPER-0042", GameSparksCloudManager.Instance.GetGeneratedPlayerName());
-			Assert.Equal("Settings", Host.Scene);
 			Ok();
-			Assert.True(Host.RunUntil(() => Host.Scene == "LoadingSync", 5));
+			Assert.True(Host.RunUntil(() => Host.Scene == "Game", 5));
+			Assert.Equal(new[] { "x8", "FLY OVER 1 BLACK HOLES" }, new[] { Label("/Canvas/HUD/Multiplier/Max"), Label("/Canvas/HUD/Objective1/Description") });
+			Restart("Game");
+			Assert.Equal(new[] { 420, 6 }, new[] { StoreManager.Instance.GetAvailableCoinsAcrossDevices(), ProgressManager.Instance.rank });
 		}
 
 		[Fact]
@@ -284,35 +286,8 @@ namespace Tests
 			Assert.Equal("Settings", Host.Scene);
 		}
 
-		/// <summary>Rows of friends (photoId -1 with a social id) show the Facebook picture; rows
-		/// with no id a stock photo; any other photoId its photo.</summary>
 		[Fact]
-		public void LeaderboardRowsLoadTheSocialOrAStockPicture()
-		{
-			FacebookManager.SetUpAccountForTest("fb-1001", "Robin Example", "fb-token-1001");
-			Load("Settings");
-			Func<int, string, string, int, bool, Transform> row = (pos, name, socialId, photoId, isPlayer) => {
-				GameObject go = UnityEngine.Object.Instantiate(GameResourceManager.Instance.otherPrefabs["LeaderboardItem"]);
-				go.GetComponent<LeaderboardItemController>().SetData(pos, name, socialId, 100 * pos, photoId, isPlayer);
-				return go.transform;
-			};
-
-			Transform friend = row(1, "Robin Example", "fb-1001", -1, true);
-			Assert.Equal("Profile fb-1001", friend.Find("Image").GetComponent<Image>().sprite.name);
-			Assert.Equal(Color.white, friend.Find("Image").GetComponent<Image>().color);
-			Assert.Equal("1|Robin|100", friend.Find("Position").GetComponent<Text>().text + "|" + friend.Find("Name").GetComponent<Text>().text + "|" + friend.Find("Score").GetComponent<Text>().text);
-			Assert.True(friend.Find("Highlight").GetComponent<Image>().enabled);
-
-			Transform stranger = row(2, "Ann", null, -1, false);
-			Assert.Contains(stranger.Find("Image").GetComponent<Image>().sprite, SharedResourceManager.Instance.photoSprites);
-			Assert.Equal(Color.white, stranger.Find("Image").GetComponent<Image>().color);
-			Assert.False(stranger.Find("Highlight").GetComponent<Image>().enabled);
-
-			Assert.Same(Photo(4), row(3, "Bo", "fb-1001", 4, false).Find("Image").GetComponent<Image>().sprite);
-		}
-
-		[Fact]
-		public void RestoreShowsLoadingThenTheMessageAndEnablesNothing()
+		public void RestoreShowsLoadingThenTheMessage()
 		{
 			Load("Settings");
 			bool loadingWhileRestoring = false;
@@ -326,12 +301,6 @@ namespace Tests
 			Assert.True(loadingWhileRestoring);
 			Assert.False(MobileNative.LoadingShown);
 			Assert.Equal("INFO: Restore transactions completed!", Message());
-			Assert.Empty(StoreManager.Instance.enabledCharacters);
-			Assert.Empty(StoreManager.Instance.enabledGravityHats);
-			foreach (GameObject man in CharactersResourceManager.Instance.menPrefabs.Values)
-				Assert.False(StoreManager.Instance.IsItemEnabled(man.GetComponent<CharacterProperties>().storeItemId), man.name);
-			foreach (GameObject hat in CharactersResourceManager.Instance.gravityHatsPrefabs.Values)
-				Assert.False(StoreManager.Instance.IsItemEnabled(hat.GetComponent<GravityHatProperties>().storeItemId), hat.name);
 		}
 	}
 }

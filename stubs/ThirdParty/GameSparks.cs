@@ -1,7 +1,7 @@
-// Stand-in for the GameSparks game server (cloud player accounts, social links and leaderboards,
-// through the game's GameSparksCloudManager): offline, so every request fails, unless a test brings
-// it online (BringOnlineForTest) with players it then holds in memory. Answers come at once,
-// through the callback, before the call returns.
+// Stand-in for the GameSparks game server (cloud player accounts with their coins and rank, social
+// links and leaderboards, through the game's GameSparksCloudManager): offline, so every request
+// fails, unless a test brings it online (BringOnlineForTest) with players it then holds in memory.
+// Answers come at once, through the callback, before the call returns.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -150,6 +150,21 @@ public class GameSparksCloudManager
     {
         if (current != null && score > current.score) {
             current.score = score;
+        }
+    }
+
+    /// <summary>The id, displayName, rank, coins and photoId of this device's player; null while offline.</summary>
+    public void GetPlayerData(Action<IDictionary<string, object>> callback)
+    {
+        callback(current != null ? Describe(current) : null);
+    }
+
+    /// <summary>Keeps this device's player's coins and rank; lost while offline.</summary>
+    public void SaveProgress(int coins, int rank)
+    {
+        if (current != null) {
+            current.coins = coins;
+            current.rank = rank;
         }
     }
 
