@@ -14,7 +14,6 @@ namespace Example
 		{
 			Shared.Setup();
 			Make.Camera(5, new Vector3(0, 0, -10));
-			Make.Obj<JointSolver>("Joints");
 			Rigidbody2D hamster = Hanging("Hamster", new Vector2(1.9f, -2.2f), null);
 			Rigidbody2D taltavel = Hanging("Taltavel", new Vector2(1.4f, -0.4f), hamster);
 			Rigidbody2D jalvizo = Hanging("Jalvizo", new Vector2(0.8f, 1.6f), taltavel);

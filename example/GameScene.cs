@@ -231,9 +231,12 @@ namespace Example
 
 		private const string BOOST = "/Canvas/HUD/PowerIndicator/BoostIndicator";
 
+		/// <summary>Seconds the scripted player plays before it stops pressing.</summary>
+		private const float PLAY_TIME = 30;
+
 		/// <summary>A run played by pressing as a player would: harpoon the highlighted rock, hold
 		/// on until the next one lights up, shoot marked targets, start the boost when it is ready.
-		/// Then the end screens.</summary>
+		/// After a while the player stops pressing and the run ends by itself. Then the end screens.</summary>
 		public static void Play()
 		{
 			PlayerController player = PlayerController.Instance;
@@ -243,25 +246,31 @@ namespace Example
 			foreach (GameObject block in GameObject.FindGameObjectsWithTag(GameConstants.TAG_BLOCK))
 				if (rock == null || block.transform.position.y > rock.position.y) rock = block.transform;
 			Say("the first rock, {0}, waits at {1}, under the player at {2}", rock.name, rock.position, player.transform.position);
-			float start = Time.time, releasedAt = 0, shotAt = 0, status = 0, seenAt = 0;
+			float start = Time.time, releasedAt = 0, shotAt = 0, status = 0;
 			int comets = 0;
 			List<LimbController> limbs = new List<LimbController>(player.GetBody().GetComponentsInChildren<LimbController>());
-			bool boosting = false, steering = false;
+			bool boosting = false, pressing = true;
 			while (player.GetState() != PlayerController.PlayerState.WASTED)
 			{
-				if (GameObject.Find(BOOST + "/ReadyTag") != null) Host.Tap(BOOST + "/BtnStartBoost");
+				if (pressing && Time.time - start > PLAY_TIME)
+				{
+					pressing = false;
+					Say("the player stops pressing");
+				}
+				if (pressing && GameObject.Find(BOOST + "/ReadyTag") != null) Host.Tap(BOOST + "/BtnStartBoost");
 				bool attached = player.attachedBlock != null;
 				if (attached) releasedAt = Time.time;
-				if (tracker.targetToShoot != null && Time.time - shotAt > (player.GetBullets() > 0 ? 0.5f : 3f))
+				if (pressing)
 				{
-					shotAt = Time.time;
-					Host.Press();
+					if (tracker.targetToShoot != null && Time.time - shotAt > (player.GetBullets() > 0 ? 0.5f : 3f))
+					{
+						shotAt = Time.time;
+						Host.Press();
+					}
+					else if (tracker.blockToHarpoon != null && (attached ? Passed(player) : Time.time - releasedAt > 0.6f || InPath(player, tracker.blockToHarpoon)))
+						Host.Press();
 				}
-				else if (tracker.blockToHarpoon != null && (attached ? Passed(player) : Time.time - releasedAt > 0.6f || InPath(player, tracker.blockToHarpoon)))
-				{
-					Host.Press();
-				}
-				Host.Run(0.2f);
+				Host.RunUntil(() => player.GetState() == PlayerController.PlayerState.WASTED, 0.2f);
 				CometController[] active = Object.FindObjectsOfType<CometController>();
 				float lowest = 0;
 				foreach (CometController comet in active) lowest = Mathf.Min(lowest, comet.transform.position.y);
@@ -271,17 +280,6 @@ namespace Example
 					Say((boosting = player.IsInBoostMode()) ? "boost: diving for {0} s" : "the boost ran out", player.GetGravityHatProperties().boostDuration);
 				foreach (LimbController limb in limbs.ToArray())
 					if (limb.floating && limbs.Remove(limb)) Say("{0} broke off", limb.name);
-				if (Camera.main.transform.InverseTransformPoint(player.transform.position).y > -Camera.main.orthographicSize) seenAt = Time.time;
-				if (Time.time - seenAt > 3 || Time.time - start > 75)
-				{
-					// The falling player has left the camera behind (or the run goes on too long):
-					// a rock drifts into the path of a limb.
-					if (!steering) Say("the player is out of sight: a rock drifts into its path");
-					steering = true;
-					LimbController limb = player.GetBody().GetComponentInChildren<LimbController>();
-					PoolManager.Instance.SpawnObject("Rock").transform.position = limb.transform.position + Vector3.down * 2;
-					Host.Run(0.5f);
-				}
 				if (Time.time >= status)
 				{
 					status = Time.time + 5;
@@ -290,6 +288,9 @@ namespace Example
 						GameObject.FindGameObjectsWithTag(GameConstants.TAG_BLOCK).Length, GameObject.FindGameObjectsWithTag(GameConstants.TAG_TARGET).Length);
 				}
 			}
+			GameController game = GameController.Instance;
+			if (Camera.main.transform.InverseTransformPoint(player.transform.position).y < -game.GetGameCameraOrthoSize() - game.GetBlockHighlightMaxDistance())
+				Say("the player is lost below the view");
 			Host.RunUntil(() => GameObject.Find("/Canvas/HUD") == null, 5);
 			if (GameObject.Find("/Canvas/Highscore") != null)
 			{

@@ -11,7 +11,6 @@ namespace Example
 		{
 			Shared.Setup();
 			Make.Camera(5, new Vector3(0, 0, -10));
-			Make.Obj<JointSolver>("Joints");
 			GameObject selector = Make.Obj("TargetSelector", null, new Vector3(0, 1.5f, 0));
 			GameObject hanger = Make.Obj("Hanger", selector.transform, new Vector3(0, -1.8f, 0));
 			hanger.AddComponent<Rigidbody2D>().isKinematic = true;

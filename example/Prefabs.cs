@@ -39,7 +39,10 @@ namespace Example
 			{
 				Make.SpriteRenderer(go).sprite.size = new Vector2(0.5f, 0.2f);
 				go.AddComponent<Rigidbody2D>();
-				go.AddComponent<HingeJoint2D>();
+				// Each piece's right end holds the next piece's left end.
+				HingeJoint2D link = go.AddComponent<HingeJoint2D>();
+				link.anchor = new Vector2(0.25f, 0);
+				link.connectedAnchor = new Vector2(-0.25f, 0);
 			}));
 			Resources.Register("Prefabs/Panels/HighlightPanel", HighlightPanel());
 		}
@@ -287,7 +290,10 @@ namespace Example
 				go.tag = GameConstants.TAG_BONUS;
 				Make.SpriteRenderer(go);
 				Make.Body(go, 0.5f, 0f, true);
-				go.AddComponent<SpringJoint2D>();
+				// A soft spring holds the coin near its spot, which CoinFollowPlayer anchors there.
+				SpringJoint2D spring = go.AddComponent<SpringJoint2D>();
+				spring.distance = 0;
+				spring.frequency = 0.25f;
 				go.AddComponent<CoinController>().coinValue = value;
 				go.AddComponent<CoinFollowPlayer>();
 			});

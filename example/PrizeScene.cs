@@ -13,7 +13,6 @@ namespace Example
 		{
 			Shared.Setup();
 			Make.Camera(7, new Vector3(0, 0, -10));
-			Make.Obj<JointSolver>("Joints");
 			GameObject machine = Make.Obj("Prize-O-Matic");
 			GameObject harpoon = Make.Obj("Harpoon", machine.transform, new Vector3(0, 4));
 			Make.SpriteRenderer(harpoon);

@@ -16,7 +16,6 @@ namespace Example
 		{
 			Shared.Setup();
 			Make.Camera(6, new Vector3(0, 3, -10));
-			Make.Obj<JointSolver>("Joints");
 			GameObject tv = Make.Obj("TV");
 			GameObject hats = Selector(tv.transform, "GravityHatSelector");
 			hats.AddComponent<GravityHatSelectorController>();

@@ -121,6 +121,14 @@ public class PlayerController : MonoBehaviour {
 			return;
 		}
 
+		// CameraFollowInGame lets a player who floats too long drop out of the bottom of the view;
+		// once no block in view is near enough to be offered to the harpoon, the player is lost.
+		GameController game = GameController.Instance;
+		if (Camera.main.transform.InverseTransformPoint(transform.position).y < -game.GetGameCameraOrthoSize() - game.GetBlockHighlightMaxDistance()) {
+			ChangeState(PlayerState.WASTED);
+			return;
+		}
+
 		// A block shot or removed while held takes the rope with it.
 		if (attachedBlock != null && !attachedBlock.gameObject.activeInHierarchy) {
 			DetachFromBlock();

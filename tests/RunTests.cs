@@ -133,7 +133,9 @@ namespace Tests
 			Host.Press();
 			Assert.True(Host.RunUntil(() => Player.attachedBlock != null, 0.3f));
 			Assert.Same(first, Player.attachedBlock.gameObject);
-			Assert.True(Host.RunUntil(() => row.All(b => !b.activeSelf), 6));
+			// The rope holds: the row and the held block are left far above as by a long fall.
+			foreach (GameObject block in row.Append(first)) block.GetComponent<BlockPositionController>().endPosition += Vector2.up * 60;
+			Assert.True(Host.RunUntil(() => row.All(b => !b.activeSelf), 1));
 			Assert.True(first.activeSelf);
 			// Bombs: the spawner hands out none at rank 0, so a freed copy stays in its pool.
 			GameObject trash = Place("Bomb", 0, 40), coin = Place("Coin", 0, 40), low = Place("Bomb", 0, -10);
@@ -174,6 +176,9 @@ namespace Tests
 			Assert.Equal(gun.transform.TransformPoint(gun.gunAnchor), line.GetPosition(0));
 			Assert.NotSame(block.highlightedSprite, rock.GetComponent<SpriteRenderer>().sprite);
 			Assert.Equal("1", Label(HUD + "Objective3/Progress"));
+			// The rope holds the player within its length of the rock.
+			Host.Run(2);
+			Assert.InRange(Vector2.Distance(gun.transform.TransformPoint(gun.gunAnchor), rock.transform.TransformPoint(limit.connectedAnchor)), 0, limit.distance + 0.05f);
 
 			Host.Press();
 			Assert.Null(Player.attachedBlock);
@@ -194,10 +199,11 @@ namespace Tests
 			Begin(still: true);
 			GameObject block = Place(kind, 2, -2.5f);
 			Host.Run(Host.FRAME);
+			LimbController gun = Limb("ArmRight");
+			float gap = (gun.transform.position - block.transform.position).magnitude;
 			Host.Press();
 			Assert.True(Host.RunUntil(() => Player.attachedBlock != null, 0.3f));
 			Assert.Same(block, Player.attachedBlock.gameObject);
-			LimbController gun = Limb("ArmRight");
 			SpringJoint2D spring = gun.GetComponent<SpringJoint2D>();
 			DistanceJoint2D rope = gun.GetComponent<DistanceJoint2D>();
 			switch (kind)
@@ -230,7 +236,7 @@ namespace Tests
 					// A chain of hinged rope pieces, a piece's width apart, from the block to the gun.
 					Assert.Null(spring ?? (Joint2D)rope);
 					HingeJoint2D[] links = Object.FindObjectsOfType<HingeJoint2D>().Where(j => j.name.StartsWith("RopePiece")).ToArray();
-					int pieces = Mathf.CeilToInt((gun.transform.position - block.transform.position).magnitude / 0.5f);
+					int pieces = Mathf.CeilToInt(gap / 0.5f);
 					Assert.Equal(pieces, links.Select(j => j.gameObject).Distinct().Count());
 					Assert.Single(links, j => j.connectedBody == block.GetComponent<Rigidbody2D>());
 					Assert.Equal(gun.gunAnchor, links.Single(j => j.connectedBody == gun.GetComponent<Rigidbody2D>()).connectedAnchor);
@@ -453,10 +459,11 @@ namespace Tests
 			Assert.True(Shown("/Player/Boost") && Shown("/Player/Trail"));
 			Assert.Equal(0.2f + 0.5f * 3 / 10, GameObject.Find("/Player/Boost").GetComponent<ParticleSystem>().startLifetime, 3);
 			Assert.True(RunUntilGone(1.2f, Place("Rock", 0, -8), Place("Sponge", 0, -16), Place("Trash_1", 0, -24)));
+			Host.Run(Host.FRAME);
 			Assert.Equal("1", Label(HUD + "Score"));
 			Assert.All(Player.GetBody().GetComponentsInChildren<LimbController>(), l => Assert.Equal(2, l.hitPoints));
 			Assert.Equal(-30, Player.GetComponent<UnityJellySprite>().CentralPoint.Body2D.velocity.y, 1);
-			Assert.Equal(Player.GetBoostTimeLeft() / 3, charge.localScale.x, 1);
+			Assert.Equal(Player.GetBoostTimeLeft() / 3, charge.localScale.x, 0.05);
 
 			Assert.True(Host.RunUntil(() => !Player.IsInBoostMode(), 2.5f));
 			Host.Run(Host.FRAME);
@@ -527,10 +534,12 @@ namespace Tests
 		public void OnlyTargetsAndBlocksThatHurtCostALimbAHitPoint(string name, int left)
 		{
 			Begin(still: true);
-			Touch(name, Limb("ArmLeft"));
+			GameObject thing = Touch(name, Limb("ArmLeft"));
 			Host.Run(0.1f);
 			Assert.Equal(new[] { left, 2, 2, 2 }, new[] { "ArmLeft", "ArmRight", "LegLeft", "LegRight" }.Select(l => Limb(l).hitPoints));
 			Assert.Equal(left < 2, Balloons().Length == 1);
+			// Both are pushed apart, to within a hair.
+			Assert.True(Vector2.Distance(thing.transform.position, Limb("ArmLeft").transform.position) > thing.GetComponent<CircleCollider2D>().radius + 0.15f);
 		}
 
 		[Fact]
@@ -654,6 +663,20 @@ namespace Tests
 				return Mathf.Abs(d.x) <= 10.5f && Mathf.Abs(d.y) < 0.5f && Mathf.Abs(d.z) < 0.5f;
 			};
 			Assert.True(Host.RunUntil(() => Object.FindObjectsOfType<MeteoriteController>().Any(setsOff), 5));
+		}
+
+		[Fact]
+		public void APlayerAdriftDropsOutOfTheBottomOfTheViewAndIsLost()
+		{
+			Begin();
+			Host.Run(0.5f);
+			Host.Press();
+			Host.Run(1.5f);
+			Host.Press();
+			Assert.True(Host.RunUntil(() => Player.GetState() == State.WASTED, 10));
+			// No block in view is near enough for the harpoon: the view's half height and a half more.
+			Assert.InRange(Camera.main.transform.InverseTransformPoint(Hat).y, -24.5f, -24);
+			Assert.Equal(4, Player.GetBody().GetComponentsInChildren<LimbController>().Length);
 		}
 
 		[Fact]

@@ -1,7 +1,7 @@
 // Stand-in for the GameSparks game server (cloud player accounts with their coins and rank, social
 // links and leaderboards, through the game's GameSparksCloudManager): offline, so every request
-// fails, unless a test brings it online (BringOnlineForTest) with players it then holds in memory.
-// Answers come at once, through the callback, before the call returns.
+// fails, unless the host (a test, the example) brings it online (BringOnlineForTest) with players
+// it then holds in memory. Answers come at once, through the callback, before the call returns.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -55,8 +55,9 @@ public class GameSparksCloudManager
     private Player current;
 
     /// <summary>
-    /// FOR TESTS ONLY: brings the server online, holding these players, with this device signed in
-    /// as devicePlayer. The test keeps the objects and sees every change made to them.
+    /// For the host (a test, the example): brings the server online, holding these players, with
+    /// this device signed in as devicePlayer. The host keeps the objects and sees every change made
+    /// to them.
     /// </summary>
     public static void BringOnlineForTest(Player devicePlayer, params Player[] otherPlayers)
     {

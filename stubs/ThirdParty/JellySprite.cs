@@ -1,8 +1,8 @@
 // Stand-in for the JellySprite soft-body sprite asset (JellySprite, UnityJellySprite,
 // JellySpriteReferencePoint): the body is a centre point and a ring of points round it, each a
-// child object with its own Rigidbody2D and CircleCollider2D. The engine stand-in solves no joints,
-// so the ring does not wobble: it rides rigidly on the centre point, the body the physics moves,
-// and the sprite's transform follows that centre. Nothing is drawn.
+// child object with its own Rigidbody2D and CircleCollider2D. The ring does not wobble: it rides
+// rigidly on the centre point, the body the physics moves, and the sprite's transform follows that
+// centre. Nothing is drawn.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -60,14 +60,11 @@ public abstract class JellySprite : MonoBehaviour
         transform.localScale = Vector3.one * scale;
     }
 
-    /// <summary>Pushes the whole body: the force is shared out evenly over its points.</summary>
+    /// <summary>Pushes the whole body: the ring rides on the centre point, which takes the whole force.</summary>
     public void AddForce(Vector2 force)
     {
-        if (ReferencePoints == null) {
-            return;
-        }
-        foreach (ReferencePoint point in ReferencePoints) {
-            point.Body2D.AddForce(force / ReferencePoints.Count);
+        if (CentralPoint != null) {
+            CentralPoint.Body2D.AddForce(force);
         }
     }
 

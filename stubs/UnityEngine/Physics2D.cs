@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine's 2D physics, written for this project's scripts: bodies are
-// integrated under gravity and forces, overlapping colliders send contact messages (no collision
-// response), overlap queries work; joints only hold their settings (they are not solved).
+// integrated under gravity and forces; joints are solved (hinges pin their anchors together within
+// their limits, distance joints hold their length, springs pull towards it); solid colliders of two
+// bodies are pushed apart and lose their speed towards each other; overlapping colliders send
+// contact messages; overlap queries work. Bodies do not turn by themselves (no torque).
 using System;
 using System.Collections.Generic;
 using StandIn;
@@ -64,10 +66,7 @@ namespace UnityEngine
 
 		public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
 
-		public Bounds bounds { get { Vector2 e = Extents(); return new Bounds(Center(), new Vector3(e.x * 2, e.y * 2, 0)); } }
-
 		internal Vector2 Center() { return transform.TransformPoint(offset); }
-		internal virtual Vector2 Extents() { return Vector2.zero; }
 		internal virtual float Radius() { return 0; }
 	}
 
@@ -79,20 +78,6 @@ namespace UnityEngine
 		{
 			Vector3 s = transform.lossyScale;
 			return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y));
-		}
-
-		internal override Vector2 Extents() { float r = Radius(); return new Vector2(r, r); }
-	}
-
-	// Treated as an axis-aligned box of its scaled size.
-	public sealed class BoxCollider2D : Collider2D
-	{
-		public Vector2 size = Vector2.one;
-
-		internal override Vector2 Extents()
-		{
-			Vector3 s = transform.lossyScale;
-			return new Vector2(Mathf.Abs(size.x * s.x) * 0.5f, Mathf.Abs(size.y * s.y) * 0.5f);
 		}
 	}
 
@@ -109,7 +94,6 @@ namespace UnityEngine
 		public ContactPoint2D[] contacts;
 
 		public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
-		public Transform transform { get { return gameObject.transform; } }
 	}
 
 	public static class Physics2D
@@ -140,17 +124,29 @@ namespace UnityEngine
 
 		private static bool Live(Component c) { return !c.destroyed && c.gameObject.activeInHierarchy; }
 
+		// Passes over the joints and contacts in each step, and the overlap left between touching
+		// colliders so that a resting contact stays one contact.
+		private const int PASSES = 8;
+		private const float SLOP = 0.01f;
+
 		internal static void Simulate(float dt, List<Component> components)
 		{
 			List<Collider2D> colliders = new List<Collider2D>();
+			List<AnchoredJoint2D> joints = new List<AnchoredJoint2D>();
+			List<Rigidbody2D> bodies = new List<Rigidbody2D>();
 			foreach (Component c in components.ToArray())
 			{
-				if (c is Rigidbody2D rb && Live(rb)) rb.Integrate(dt);
-				else if (c is Collider2D col) colliders.Add(col);
+				if (!Live(c)) continue;
+				if (c is Rigidbody2D rb) bodies.Add(rb);
+				else if (c is Collider2D col && col.enabled) colliders.Add(col);
+				else if (c is AnchoredJoint2D joint && joint.enabled) joints.Add(joint);
 			}
-			colliders.RemoveAll(c => !Live(c) || !c.enabled);
+			foreach (AnchoredJoint2D joint in joints)
+				if (joint is SpringJoint2D spring && spring.frequency > 0) Pull(spring, dt);
+			foreach (Rigidbody2D rb in bodies) rb.Integrate(dt);
 			HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
 			List<(Collider2D, Collider2D)> entered = new List<(Collider2D, Collider2D)>();
+			List<(Collider2D, Collider2D)> solid = new List<(Collider2D, Collider2D)>();
 			for (int i = 0; i < colliders.Count; i++)
 				for (int j = i + 1; j < colliders.Count; j++)
 				{
@@ -159,7 +155,14 @@ namespace UnityEngine
 					(Collider2D, Collider2D) key = a.instanceId < b.instanceId ? (a, b) : (b, a);
 					now.Add(key);
 					if (!touching.Contains(key)) entered.Add(key);
+					if (!a.isTrigger && !b.isTrigger && a.attachedRigidbody != b.attachedRigidbody) solid.Add(key);
 				}
+			for (int pass = 0; pass < PASSES; pass++)
+			{
+				foreach (AnchoredJoint2D joint in joints)
+					if (!(joint is SpringJoint2D spring && spring.frequency > 0)) Hold(joint);
+				foreach ((Collider2D a, Collider2D b) in solid) Separate(a, b);
+			}
 			touching.Clear();
 			touching.UnionWith(now);
 			foreach ((Collider2D a, Collider2D b) in entered)
@@ -174,11 +177,98 @@ namespace UnityEngine
 				{
 					Vector2 ca = a.Center(), cb = b.Center();
 					Vector2 dir = (cb - ca).sqrMagnitude > 0 ? (cb - ca).normalized : Vector2.up;
-					Vector2 point = ca + dir * Mathf.Min(a.Extents().x, (cb - ca).magnitude);
+					Vector2 point = ca + dir * Mathf.Min(a.Radius(), (cb - ca).magnitude);
 					Tell(a, "OnCollisionEnter2D", Contact(b, point, -dir));
 					Tell(b, "OnCollisionEnter2D", Contact(a, point, dir));
 				}
 			}
+		}
+
+		private static float Weight(Rigidbody2D body)
+		{
+			return body == null || body.isKinematic ? 0 : 1f / body.mass;
+		}
+
+		private static Vector2 Velocity(Rigidbody2D body)
+		{
+			return body == null ? Vector2.zero : body.velocity;
+		}
+
+		// A joint's anchor is in its own body's space; the connected anchor in the connected body's,
+		// or in the world's without one.
+		private static Vector2 Gap(AnchoredJoint2D joint)
+		{
+			Rigidbody2D other = joint.connectedBody;
+			Vector2 end = other != null ? (Vector2)other.transform.TransformPoint(joint.connectedAnchor) : joint.connectedAnchor;
+			return end - (Vector2)joint.transform.TransformPoint(joint.anchor);
+		}
+
+		// Moves the two bodies by their share of the gap between them (the lighter moves more) and
+		// takes the relative velocity out of their motion the same way.
+		private static void Push(Rigidbody2D a, Rigidbody2D b, Vector2 gap, Vector2 relative)
+		{
+			float wa = Weight(a), wb = Weight(b);
+			if (wa + wb == 0) return;
+			if (wa > 0) { a.position += gap * (wa / (wa + wb)); a.velocity += relative * (wa / (wa + wb)); }
+			if (wb > 0) { b.position -= gap * (wb / (wa + wb)); b.velocity -= relative * (wb / (wa + wb)); }
+		}
+
+		/// <summary>A spring: a soft pull towards its distance, as an impulse before the bodies move.</summary>
+		private static void Pull(SpringJoint2D spring, float dt)
+		{
+			Rigidbody2D a = spring.GetComponent<Rigidbody2D>(), b = spring.connectedBody;
+			float inverseMass = Weight(a) + Weight(b);
+			Vector2 gap = Gap(spring);
+			float length = gap.magnitude;
+			if (inverseMass == 0 || length < 1e-5f) return;
+			Vector2 along = gap / length;
+			float omega = 2 * Mathf.PI * spring.frequency;
+			float stiffness = omega * omega / inverseMass, damping = 2 * spring.dampingRatio * omega / inverseMass;
+			float softness = 1 / (dt * (damping + dt * stiffness));
+			float bias = (length - spring.distance) * dt * stiffness * softness;
+			float impulse = (Vector2.Dot(Velocity(b) - Velocity(a), along) + bias) / (inverseMass + softness);
+			if (a != null && !a.isKinematic) a.velocity += along * (impulse * Weight(a));
+			if (b != null && !b.isKinematic) b.velocity -= along * (impulse * Weight(b));
+		}
+
+		/// <summary>A rigid joint: a hinge pins its anchors together (turning its body back within the
+		/// limits), a distance joint or a spring of no frequency holds the distance (at most it, with
+		/// maxDistanceOnly).</summary>
+		private static void Hold(AnchoredJoint2D joint)
+		{
+			Rigidbody2D a = joint.GetComponent<Rigidbody2D>(), b = joint.connectedBody;
+			HingeJoint2D hinge = joint as HingeJoint2D;
+			if (hinge != null && hinge.useLimits && Weight(a) > 0)
+			{
+				float angle = hinge.jointAngle, limited = Mathf.Clamp(angle, hinge.limits.min, hinge.limits.max);
+				if (limited != angle) { a.rotation += limited - angle; a.angularVelocity = 0; }
+			}
+			Vector2 gap = Gap(joint);
+			Vector2 relative = Velocity(b) - Velocity(a);
+			if (hinge == null)
+			{
+				DistanceJoint2D rope = joint as DistanceJoint2D;
+				float distance = rope != null ? rope.distance : ((SpringJoint2D)joint).distance;
+				float length = gap.magnitude;
+				if (length < 1e-5f || (rope != null && rope.maxDistanceOnly && length <= distance)) return;
+				Vector2 along = gap / length;
+				float parting = Vector2.Dot(relative, along);
+				gap = along * (length - distance);
+				relative = rope != null && rope.maxDistanceOnly && parting < 0 ? Vector2.zero : along * parting;
+			}
+			Push(a, b, gap, relative);
+		}
+
+		/// <summary>Pushes two solid colliders apart (to within the slop) and stops them closing.</summary>
+		private static void Separate(Collider2D a, Collider2D b)
+		{
+			Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+			Vector2 between = b.Center() - a.Center();
+			float distance = between.magnitude, depth = a.Radius() + b.Radius() - distance;
+			if (depth <= 0) return;
+			Vector2 normal = distance > 1e-5f ? between / distance : Vector2.up;
+			float closing = Vector2.Dot(Velocity(rb) - Velocity(ra), normal);
+			Push(ra, rb, -normal * Mathf.Max(0, depth - SLOP), closing < 0 ? normal * closing : Vector2.zero);
 		}
 
 		private static Collision2D Contact(Collider2D other, Vector2 point, Vector2 normal)
@@ -197,19 +287,8 @@ namespace UnityEngine
 
 		private static bool Overlap(Collider2D a, Collider2D b)
 		{
-			Vector2 ca = a.Center(), cb = b.Center();
-			float ra = a.Radius(), rb = b.Radius();
-			if (a is CircleCollider2D && b is CircleCollider2D) return (ca - cb).sqrMagnitude < (ra + rb) * (ra + rb);
-			if (a is CircleCollider2D) return CircleBox(ca, ra, cb, b.Extents());
-			if (b is CircleCollider2D) return CircleBox(cb, rb, ca, a.Extents());
-			Vector2 ea = a.Extents(), eb = b.Extents();
-			return Mathf.Abs(ca.x - cb.x) < ea.x + eb.x && Mathf.Abs(ca.y - cb.y) < ea.y + eb.y;
-		}
-
-		private static bool CircleBox(Vector2 c, float r, Vector2 box, Vector2 e)
-		{
-			Vector2 closest = new Vector2(Mathf.Clamp(c.x, box.x - e.x, box.x + e.x), Mathf.Clamp(c.y, box.y - e.y, box.y + e.y));
-			return (c - closest).sqrMagnitude < r * r;
+			float r = a.Radius() + b.Radius();
+			return (a.Center() - b.Center()).sqrMagnitude < r * r;
 		}
 
 		public static int OverlapCircleNonAlloc(Vector2 point, float radius, Collider2D[] results, int layerMask = -1)
@@ -221,9 +300,7 @@ namespace UnityEngine
 				foreach (Collider2D c in go.GetComponents<Collider2D>())
 				{
 					if (n == results.Length) return n;
-					if (c.enabled && (c is CircleCollider2D
-						? (c.Center() - point).sqrMagnitude < (c.Radius() + radius) * (c.Radius() + radius)
-						: CircleBox(point, radius, c.Center(), c.Extents())))
+					if (c.enabled && (c.Center() - point).sqrMagnitude < (c.Radius() + radius) * (c.Radius() + radius))
 						results[n++] = c;
 				}
 			}
