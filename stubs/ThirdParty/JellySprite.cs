@@ -60,11 +60,14 @@ public abstract class JellySprite : MonoBehaviour
         transform.localScale = Vector3.one * scale;
     }
 
-    /// <summary>Pushes the whole body: the ring rides on the centre point, which takes the whole force.</summary>
+    /// <summary>Pushes the whole body: the force is shared out evenly over its points.</summary>
     public void AddForce(Vector2 force)
     {
-        if (CentralPoint != null) {
-            CentralPoint.Body2D.AddForce(force);
+        if (ReferencePoints == null) {
+            return;
+        }
+        foreach (ReferencePoint point in ReferencePoints) {
+            point.Body2D.AddForce(force / ReferencePoints.Count);
         }
     }
 
@@ -103,13 +106,20 @@ public abstract class JellySprite : MonoBehaviour
     }
 
     /// <summary>
-    /// Moves the sprite to where the physics took its centre point, puts the ring back round it at
-    /// the centre's velocity, and passes the sprite's settings, tag and layer on to every point
-    /// (hits on a point count as hits on the sprite).
+    /// The points move as one body: the sprite goes to the mean of where the physics took them (each
+    /// less its offset), the ring is put back round the centre, every point takes their mean
+    /// velocity, and the sprite's settings, tag and layer pass on to every point (hits on a point
+    /// count as hits on the sprite).
     /// </summary>
     private void HoldShape()
     {
-        Vector3 centre = CentralPoint.GameObject.transform.position;
+        Vector3 centre = Vector3.zero;
+        Vector2 velocity = Vector2.zero;
+        for (int i = 0; i < ReferencePoints.Count; i++) {
+            centre += ReferencePoints[i].GameObject.transform.position - transform.TransformPoint(Offset(i)) + transform.position;
+            velocity += ReferencePoints[i].Body2D.velocity;
+        }
+        centre *= 1f / ReferencePoints.Count;
         transform.position = new Vector3(centre.x, centre.y, transform.position.z);
         for (int i = 0; i < ReferencePoints.Count; i++) {
             ReferencePoint point = ReferencePoints[i];
@@ -118,9 +128,7 @@ public abstract class JellySprite : MonoBehaviour
             point.GameObject.layer = gameObject.layer;
             point.Body2D.freezeRotation = m_LockRotation;
             point.Body2D.drag = m_Drag;
-            if (i > 0) {
-                point.Body2D.velocity = CentralPoint.Body2D.velocity;
-            }
+            point.Body2D.velocity = velocity / ReferencePoints.Count;
         }
     }
 

@@ -126,7 +126,7 @@ namespace UnityEngine
 
 		// Passes over the joints and contacts in each step, and the overlap left between touching
 		// colliders so that a resting contact stays one contact.
-		private const int PASSES = 8;
+		private const int PASSES = 16;
 		private const float SLOP = 0.01f;
 
 		internal static void Simulate(float dt, List<Component> components)
