@@ -344,7 +344,9 @@ namespace UnityEngine
 
 	public sealed class SpringJoint2D : AnchoredJoint2D
 	{
-		public float distance = 1f;
+		private float length = 1f;
+		// A length is never below zero, however much a script takes off it.
+		public float distance { get { return length; } set { length = Mathf.Max(0, value); } }
 		public float frequency;
 		public float dampingRatio;
 	}
