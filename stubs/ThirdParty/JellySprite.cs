@@ -1,8 +1,8 @@
 // Stand-in for the JellySprite soft-body sprite asset (JellySprite, UnityJellySprite,
 // JellySpriteReferencePoint): the body is a centre point and a ring of points round it, each a
-// child object with its own Rigidbody2D and CircleCollider2D. The ring does not wobble: it rides
-// rigidly on the centre point, the body the physics moves, and the sprite's transform follows that
-// centre. Nothing is drawn.
+// child object with its own Rigidbody2D and CircleCollider2D. The ring does not wobble: the points
+// move as one rigid body, the sprite's transform goes where the physics took them on average, and
+// the ring is put back round the centre. Nothing is drawn.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -120,6 +120,7 @@ public abstract class JellySprite : MonoBehaviour
             velocity += ReferencePoints[i].Body2D.velocity;
         }
         centre *= 1f / ReferencePoints.Count;
+        velocity = velocity / ReferencePoints.Count;
         transform.position = new Vector3(centre.x, centre.y, transform.position.z);
         for (int i = 0; i < ReferencePoints.Count; i++) {
             ReferencePoint point = ReferencePoints[i];
@@ -128,7 +129,7 @@ public abstract class JellySprite : MonoBehaviour
             point.GameObject.layer = gameObject.layer;
             point.Body2D.freezeRotation = m_LockRotation;
             point.Body2D.drag = m_Drag;
-            point.Body2D.velocity = velocity / ReferencePoints.Count;
+            point.Body2D.velocity = velocity;
         }
     }
 

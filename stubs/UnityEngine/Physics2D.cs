@@ -132,21 +132,22 @@ namespace UnityEngine
 		internal static void Simulate(float dt, List<Component> components)
 		{
 			List<Collider2D> colliders = new List<Collider2D>();
-			List<AnchoredJoint2D> joints = new List<AnchoredJoint2D>();
+			List<SpringJoint2D> springs = new List<SpringJoint2D>();
+			List<AnchoredJoint2D> rigid = new List<AnchoredJoint2D>();
 			List<Rigidbody2D> bodies = new List<Rigidbody2D>();
 			foreach (Component c in components.ToArray())
 			{
 				if (!Live(c)) continue;
 				if (c is Rigidbody2D rb) bodies.Add(rb);
 				else if (c is Collider2D col && col.enabled) colliders.Add(col);
-				else if (c is AnchoredJoint2D joint && joint.enabled) joints.Add(joint);
+				else if (c is SpringJoint2D spring && spring.enabled && spring.frequency > 0) springs.Add(spring);
+				else if (c is AnchoredJoint2D joint && joint.enabled) rigid.Add(joint);
 			}
-			foreach (AnchoredJoint2D joint in joints)
-				if (joint is SpringJoint2D spring && spring.frequency > 0) Pull(spring, dt);
+			foreach (SpringJoint2D spring in springs) Pull(spring, dt);
 			foreach (Rigidbody2D rb in bodies) rb.Integrate(dt);
 			HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
 			List<(Collider2D, Collider2D)> entered = new List<(Collider2D, Collider2D)>();
-			List<(Collider2D, Collider2D)> solid = new List<(Collider2D, Collider2D)>();
+			List<(Collider2D, Collider2D, Rigidbody2D, Rigidbody2D)> solid = new List<(Collider2D, Collider2D, Rigidbody2D, Rigidbody2D)>();
 			for (int i = 0; i < colliders.Count; i++)
 				for (int j = i + 1; j < colliders.Count; j++)
 				{
@@ -155,13 +156,13 @@ namespace UnityEngine
 					(Collider2D, Collider2D) key = a.instanceId < b.instanceId ? (a, b) : (b, a);
 					now.Add(key);
 					if (!touching.Contains(key)) entered.Add(key);
-					if (!a.isTrigger && !b.isTrigger && a.attachedRigidbody != b.attachedRigidbody) solid.Add(key);
+					Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+					if (!a.isTrigger && !b.isTrigger && ra != rb) solid.Add((a, b, ra, rb));
 				}
 			for (int pass = 0; pass < PASSES; pass++)
 			{
-				foreach (AnchoredJoint2D joint in joints)
-					if (!(joint is SpringJoint2D spring && spring.frequency > 0)) Hold(joint);
-				foreach ((Collider2D a, Collider2D b) in solid) Separate(a, b);
+				foreach (AnchoredJoint2D joint in rigid) Hold(joint);
+				foreach ((Collider2D a, Collider2D b, Rigidbody2D ra, Rigidbody2D rb) in solid) Separate(a, b, ra, rb);
 			}
 			touching.Clear();
 			touching.UnionWith(now);
@@ -260,9 +261,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>Pushes two solid colliders apart (to within the slop) and stops them closing.</summary>
-		private static void Separate(Collider2D a, Collider2D b)
+		private static void Separate(Collider2D a, Collider2D b, Rigidbody2D ra, Rigidbody2D rb)
 		{
-			Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
 			Vector2 between = b.Center() - a.Center();
 			float distance = between.magnitude, depth = a.Radius() + b.Radius() - distance;
 			if (depth <= 0) return;
