@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Breaks free on its own after being held for more than two seconds, then flings the player toward
-/// itself.
+/// Breaks free on its own after being held for more than two seconds, then flings the player away
+/// from itself.
 /// </summary>
 public class BlockExploderController : BlockDefaultController
 {

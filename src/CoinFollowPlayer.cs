@@ -69,8 +69,8 @@ public class CoinFollowPlayer : MonoBehaviour
                     pursuitEngaged = true;
                 }
                 // Force falls off with squared distance: at half range it is 0.75 of force, plus a
-                // flat 10% with the magnet.
-                float dynForce = (coinMagnet ? force * 0.1f : 0.0f) + (1.0f - distToPlayerRangeSquare / rangeSquare) * force;
+                // flat 10% with the magnet, which is all that is left past the range.
+                float dynForce = (coinMagnet ? force * 0.1f : 0.0f) + Mathf.Max(0.0f, 1.0f - distToPlayerRangeSquare / rangeSquare) * force;
                 body.AddForce(relPos.normalized * dynForce);
             }
         }

@@ -87,9 +87,9 @@ public class CometController : MonoBehaviour
             {
                 float halfScreenDiagonal = GameController.Instance.GetGameCameraDiagonal() * 0.5f;
                 Vector2 vecToPlayer = PlayerController.Instance.GetBody().transform.position - transform.position;
-                // Clamped squared distance is divided by the squared half-diagonal, giving a
-                // factor near 1 close to the player.
-                float playerDistance = Mathf.Clamp(vecToPlayer.sqrMagnitude, 0, halfScreenDiagonal);
+                // Squared distance, clamped to the squared half-diagonal, is divided by it, giving
+                // a factor near 1 close to the player and 0 from half a diagonal away.
+                float playerDistance = Mathf.Clamp(vecToPlayer.sqrMagnitude, 0, halfScreenDiagonal * halfScreenDiagonal);
                 float shakeFactor = 1.0f - playerDistance / Mathf.Pow(halfScreenDiagonal, 2);
 
                 Camera.main.GetComponent<CameraShake>().shakeAmount = MAX_SHAKE_AMOUNT * shakeFactor;

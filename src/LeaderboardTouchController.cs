@@ -91,7 +91,7 @@ public class LeaderboardTouchController : MonoBehaviour {
             if(Mathf.Abs(velocity) < 0.5f)
                 velocity = 0f;
 
-            transform.position += Vector3.right * (velocity * Time.fixedDeltaTime);
+            transform.position += Vector3.right * (velocity * Time.deltaTime);
             CheckBounds();
         }
 	}

@@ -66,6 +66,8 @@ public class LimbController : MonoBehaviour {
 		truceTime = 0;
 		floating = false;
 		floatingTime = 0f;
+		// Neutral: nothing added with an additive shader, untinted otherwise.
+		currentColor = additiveShader ? new Color(0, 0, 0, 0) : Color.white;
 		// A zero gunAnchor means it was not set, so the opposite of the joint anchor is used
 		// instead.
 		if(hasGun && gunAnchor == Vector2.zero)

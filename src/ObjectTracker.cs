@@ -163,7 +163,8 @@ public class ObjectTracker : MonoBehaviour {
 			Vector3 objectViewportCoords = Camera.main.transform.InverseTransformPoint(block.transform.position);
 			IBlock iblock = block.GetComponent(typeof(IBlock)) as IBlock;
 			
-			// Make sure the block is above the player and closer than the previous closest
+			// Make sure the block is not too far above (behind) the falling player and closer than the
+			// previous closest
 			if(deltaHeight < GameController.Instance.GetBlockHighlightMaxDistance())
 			{
 				// The block last attached to is never chosen as the closest and is only kept as a

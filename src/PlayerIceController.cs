@@ -7,7 +7,7 @@ using UnityEngine;
 public class PlayerIceController : MonoBehaviour {
 	private int taps;
 	private SpriteRenderer iceSprite;
-	private Color currentColor;
+	private Color currentColor = Color.white;
 	/// <summary>
 	/// Taps are counted before the comparison, so taps 1 to 4 only flash and the fifth tap breaks
 	/// the ice.

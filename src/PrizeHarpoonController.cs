@@ -61,7 +61,8 @@ public class PrizeHarpoonController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Any collision stops the shot, but only prizes or body parts are attached and reeled.
+    /// Any collision stops the shot, but only prizes or body parts are attached and reeled; anything
+    /// else ends the round with no prize.
     /// </summary>
     void OnCollisionEnter2D(Collision2D collision) {
         shootHarpoon = false;
@@ -92,6 +93,10 @@ public class PrizeHarpoonController : MonoBehaviour {
             }
 
             GetComponentInParent<PrizeOMaticController>().Reel(props);
+        } else {
+            // Hitting anything else ends the round with no prize, as a miss does.
+            lineRenderer.enabled = false;
+            GetComponentInParent<PrizeOMaticController>().NoPrize();
         }
     }
 }

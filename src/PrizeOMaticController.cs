@@ -114,13 +114,13 @@ public class PrizeOMaticController : MonoBehaviour {
             // items. If both lists are empty the slot stays empty.
             if (rollManOrHat) {
                 if (menOutScore.Count > 0 || hatsOutScore.Count > 0) {
-                    if (rollInOrOut && menOutScore.Count > 0) {
+                    if ((rollInOrOut || hatsOutScore.Count == 0) && menOutScore.Count > 0) {
                         manToCreate = menOutScore[Random.Range(0, menOutScore.Count)];
                     } else if (hatsOutScore.Count > 0) {
                         hatToCreate = hatsOutScore[Random.Range(0, hatsOutScore.Count)];
                     }
                 } else if (menInScore.Count > 0 || hatsInScore.Count > 0) {
-                    if (rollInOrOut && menInScore.Count > 0) {
+                    if ((rollInOrOut || hatsInScore.Count == 0) && menInScore.Count > 0) {
                         manToCreate = menInScore[Random.Range(0, menInScore.Count)];
                     } else if (hatsInScore.Count > 0) {
                         hatToCreate = hatsInScore[Random.Range(0, hatsInScore.Count)];
@@ -128,7 +128,7 @@ public class PrizeOMaticController : MonoBehaviour {
                 }
             } else {
                 if (menInScore.Count > 0 || hatsInScore.Count > 0) {
-                    if (rollInOrOut && menInScore.Count > 0) {
+                    if ((rollInOrOut || hatsInScore.Count == 0) && menInScore.Count > 0) {
                         manToCreate = menInScore[Random.Range(0, menInScore.Count)];
                     } else if (hatsInScore.Count > 0) {
                         hatToCreate = hatsInScore[Random.Range(0, hatsInScore.Count)];
@@ -162,9 +162,9 @@ public class PrizeOMaticController : MonoBehaviour {
 		if (Time.timeSinceLevelLoad > 5f && tiltDeviceText.activeInHierarchy) {
 			tiltDeviceText.SetActive(false);
 		}
-		// Tilting the device steers gravity at a fixed strength of 2 in the tilt direction until a
-		// prize is hooked; a flat device gives zero gravity.
-		if (!reel) {
+		// Tilting the device steers gravity at a fixed strength of 2 in the tilt direction until the
+		// round ends with a prize hooked or none; a flat device gives zero gravity.
+		if (!reel && harpoon.GetComponent<Animator>().enabled) {
 			Vector3 d = Vector3.zero;
 			d.x = Input.acceleration.x;
 			d.y = Input.acceleration.y;

@@ -75,12 +75,12 @@ public class WatchController : MonoBehaviour {
             case StatData.Metric.TIME_PLAYED:
                 TimeSpan t = TimeSpan.FromSeconds(stat.best);
                 // Run and best times show only minutes and seconds (hours are passed but not
-                // printed), e.g. 3725 s shows "02:05"; the global time keeps hours, "01:02:05".
+                // printed), e.g. 3725 s shows "02:05"; the global time keeps all its hours, "01:02:05".
                 best = string.Format("{1:D2}:{2:D2}", t.Hours, t.Minutes, t.Seconds);
                 t = TimeSpan.FromSeconds(stat.run);
                 run = string.Format("{1:D2}:{2:D2}", t.Hours, t.Minutes, t.Seconds);
                 t = TimeSpan.FromSeconds(stat.global);
-                global = string.Format("{0:D2}:{1:D2}:{2:D2}", t.Hours, t.Minutes, t.Seconds);
+                global = string.Format("{0:D2}:{1:D2}:{2:D2}", (int)t.TotalHours, t.Minutes, t.Seconds);
                 break;
         }
         // Each stat panel must have children named Best, Global and Run.

@@ -6,10 +6,10 @@ using UnityEngine;
 /// </summary>
 public class ZapperTarget : BaseTarget {
     /// <summary>
-    /// Shared by every instance as the overlap buffer, so one zap affects at most 100 colliders;
-    /// any beyond that are ignored.
+    /// Each zapper's own overlap buffer, so a sweep started by another zapper caught in this one's
+    /// cannot overwrite it; one zap affects at most 100 colliders, any beyond that are ignored.
     /// </summary>
-    static Collider2D[] affectedColliders = new Collider2D[100];
+    Collider2D[] affectedColliders = new Collider2D[100];
 
     private SpriteRenderer spriteRenderer;
 
@@ -38,8 +38,7 @@ public class ZapperTarget : BaseTarget {
     }
 
     /// <summary>
-    /// The buffer is static, so references are cleared here to avoid holding destroyed colliders
-    /// between zaps.
+    /// References are cleared here so the buffer holds no destroyed colliders.
     /// </summary>
     void OnDestroy() {
         for (int i = 0; i < affectedColliders.Length; i++) {
@@ -97,7 +96,8 @@ public class ZapperTarget : BaseTarget {
         int foundColliders = Physics2D.OverlapCircleNonAlloc(transform.position, diagonal, affectedColliders, (int) zapLayerMask);
         for (int i = 0; i < foundColliders; i++) {
             Collider2D collider = affectedColliders[i];
-            if (collider != null) {
+            // A target that another zapper's sweep already took in the meantime is gone.
+            if (collider != null && collider.gameObject.activeInHierarchy) {
                 if (collider.tag == GameConstants.TAG_TARGET) {
                     // Assumes every collider tagged as a target carries an ITarget component.
                     Component component = collider.GetComponent(typeof(ITarget));

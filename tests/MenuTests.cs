@@ -402,6 +402,12 @@ namespace Tests
 			Assert.True(Host.RunUntil(() => { PrizeOMaticController c = Object.FindObjectOfType<PrizeOMaticController>(); return c != null && c != machine; }, 2));
 			Host.Run(0.1f);
 			Assert.Equal(12, Prizes().Count());
+
+			// A shot that hits the machine itself also ends with no prize.
+			Make.Body(Make.Obj("Wall", null, new Vector3(0, 3)), 0.5f).isKinematic = true;
+			Host.Tap("/Canvas/BtnShoot");
+			Assert.True(Host.RunUntil(() => Find<Button>("/Canvas/BtnBackToGame").interactable, 2));
+			Assert.Null(Find<SpringJoint2D>("/Prize-O-Matic/Harpoon").connectedBody);
 		}
 
 		// ---------------- trash gallery ----------------

@@ -374,6 +374,18 @@ namespace Tests
 			Assert.All(near, t => Assert.False(t.activeSelf));
 			Assert.True(far.activeSelf);
 			Assert.Equal("3", Label(HUD + "Score"));
+
+			// A zapper caught in the sweep zaps its own reach too, and each target is taken once.
+			GameObject first = Place("Zapper", 4, -2), second = Place("Zapper", 4, -17);
+			near = new[] { Place("Trash_Toxic_1", 12, -10), Place("Trash_Toxic_2", -6, 6),
+				Place("Trash_1", 4, -32), Place("Trash_2", -8, -28), Place("Trash_1", 14, -30), Place("Trash_2", -4, -34) };
+			Host.Run(Host.FRAME);
+			Host.Press();
+			Assert.True(Host.RunUntil(() => !first.activeSelf && !second.activeSelf, 0.3f));
+			Assert.All(near, t => Assert.False(t.activeSelf));
+			Assert.True(far.activeSelf);
+			// Four trash and two toxics, each taken once, as the multiplier climbs.
+			Assert.Equal("-10", Label(HUD + "Score"));
 		}
 
 		[Theory]
@@ -504,10 +516,19 @@ namespace Tests
 			Begin(still: true);
 			if (magnet) GameData.Instance.currentPowerUp = new PowerUp { type = PowerUp.Type.COIN_MAGNET };
 			Place("Coin", 6, 0);
-			GameObject far = Place("Coin", -20, 0);
+			GameObject far = Place("Coin", -20, 0), chased = Place("Coin", 0, -60);
 			Host.Run(3);
 			Assert.Equal(magnet ? "2" : "1", Label(HUD + "Coins"));
 			Assert.Equal(!magnet, far.activeSelf);
+			if (!magnet) return;
+
+			// A coin the magnet has latched on keeps coming when carried out past its reach.
+			chased.transform.position = Hat + new Vector3(-20, 0);
+			Host.Run(Host.FRAME);
+			chased.transform.position = Hat + new Vector3(-40, 0);
+			chased.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+			Host.Run(Host.FRAME);
+			Assert.True(chased.GetComponent<Rigidbody2D>().velocity.x > 0);
 		}
 
 		// ---------------- hits on the limbs ----------------
@@ -547,6 +568,8 @@ namespace Tests
 		{
 			Begin(still: true);
 			LimbController arm = Limb("ArmLeft");
+			// Limbs show untinted from the first frame.
+			Assert.Equal(Color.white, arm.GetComponent<SpriteRenderer>().material.GetColor("_Color"));
 			Material doll = Find<VoodooLimbController>("/Main Camera/VoodooDoll/ArmLeft").sprite.material;
 			Touch("Trash_Toxic_1", arm);
 			Host.Run(0.1f);
