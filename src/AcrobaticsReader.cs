@@ -85,7 +85,7 @@ public class AcrobaticsReader : MonoBehaviour {
 	/// </summary>
 	private void PrepareGhost() {
 		// copy body
-		GameObject ghostBody = (GameObject)Instantiate(body);
+		GameObject ghostBody = Instantiate(body);
 		
 		// name the ghost body
 		ghostBody.name = ACROBATICS_GHOST_NAME;

@@ -46,7 +46,7 @@ public class BackgroundRocksParallax : MonoBehaviour {
 			for(int j = 0; j < gridSize; j++) {
 				GameObject bkg;
 				// Range(1, 6) excludes 6, so prefabs BackgroundRock_1 to _5 are picked.
-				bkg = (GameObject)Instantiate(GameResourceManager.Instance.otherPrefabs["BackgroundRock_" + Random.Range(1, 6)]);
+				bkg = Instantiate(GameResourceManager.Instance.otherPrefabs["BackgroundRock_" + Random.Range(1, 6)]);
 				bkg.GetComponent<SpriteRenderer>().sortingOrder = sortingOrder;
 
 				bkg.transform.parent = transform; // parent
@@ -59,7 +59,7 @@ public class BackgroundRocksParallax : MonoBehaviour {
 				pos += (Vector3)Random.insideUnitCircle * (GameController.Instance.GetGameCameraSize().x * (2f / gridSize) * 0.25f);
 				bkg.transform.position = pos;
 				bkg.transform.localScale = Vector3.one * scale;
-				bkg.transform.rotation = Quaternion.Euler(Vector3.forward * (float)Random.Range(0, 360)); 
+				bkg.transform.rotation = Quaternion.Euler(Vector3.forward * Random.Range(0, 360)); 
 
 				backgroundRocks.Add(bkg.transform);
 			}
@@ -107,7 +107,7 @@ public class BackgroundRocksParallax : MonoBehaviour {
 			
 			if (positionRedistributed) {
 				// A new random rotation hides the repetition of recycled rocks.
-				trans.rotation = Quaternion.Euler(Vector3.forward * (float)Random.Range(0, 360)); 
+				trans.rotation = Quaternion.Euler(Vector3.forward * Random.Range(0, 360)); 
 			}
 		}
 	}

@@ -48,7 +48,7 @@ public class BlockDefaultController : MonoBehaviour, IBlock {
 		ropePrefab = GameResourceManager.Instance.otherPrefabs["Rope"];
 		// The rope renderer is a child of the block so it is pooled and destroyed together with
 		// it.
-		GameObject ropeRenderObj = Instantiate(ropePrefab, Vector3.forward * 40, Quaternion.Euler(new Vector3(0,0,0))) as GameObject;
+		GameObject ropeRenderObj = Instantiate(ropePrefab, Vector3.forward * 40, Quaternion.Euler(new Vector3(0,0,0)));
 		ropeRenderObj.transform.parent = transform;
 		ropeRenderer = ropeRenderObj.GetComponent<LineRenderer>();
 		ropeRenderer.enabled = false;

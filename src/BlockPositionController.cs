@@ -50,7 +50,7 @@ public class BlockPositionController : MonoBehaviour
 			line.material = (GameResourceManager.Instance.trackMaterials[UnityEngine.Random.Range(0, GameResourceManager.Instance.trackMaterials.Length)]);
 			// Texture tiles along the track at one repeat per TEXTURE_WIDTH screen pixels: the
 			// world length is converted to pixels through the ortho size and screen height.
-			line.material.SetTextureScale("_MainTex", new Vector2(distance / ((float)BlockPositionController.TEXTURE_WIDTH / ((float)GameConstants.SCREEN_SIZE.y / (GameController.Instance.GetGameCameraOrthoSize() * 2.0f))), 1.0f));
+			line.material.SetTextureScale("_MainTex", new Vector2(distance / (BlockPositionController.TEXTURE_WIDTH / (GameConstants.SCREEN_SIZE.y / (GameController.Instance.GetGameCameraOrthoSize() * 2.0f))), 1.0f));
 		}
 		else
 		{

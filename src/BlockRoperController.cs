@@ -79,7 +79,7 @@ public class BlockRoperController : BlockDefaultController
 		{
 			Vector3 posPoint = pointA + (direction * (width * i));
 			
-			GameObject pieceObject = Instantiate(ropePiecePrefab, posPoint, Quaternion.Euler (new Vector3 (0, 0, angle))) as GameObject;
+			GameObject pieceObject = Instantiate(ropePiecePrefab, posPoint, Quaternion.Euler (new Vector3 (0, 0, angle)));
 			pieceObject.GetComponent<SpriteRenderer>().color = tentacleColor;
 
 			pieceList[i] = pieceObject;

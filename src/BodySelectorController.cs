@@ -26,7 +26,7 @@ public class BodySelectorController : MonoBehaviour {
                 defaultSelection = selectedCharacter = characterCounter;
             }
 
-            GameObject character = (GameObject) Instantiate(characterPrefab);
+            GameObject character = Instantiate(characterPrefab);
             CharacterProperties characterProperties = character.GetComponent<CharacterProperties>();
             // A character counts as available when it is a bonus character or its store item is
             // enabled; the result is also stored on its properties.

@@ -24,7 +24,7 @@ public class BoostController : MonoBehaviour
 		{
 			// Trail length grows with boost quality: with a max quality value of 10 and duration
 			// 5, extra lifetime is 0.25 for a total of 0.45.
-			extraLifetime = (((float)PlayerController.Instance.GetGravityHatProperties().boostDuration / (float)GameConstants.MAX_PLAYER_QUALITY_VALUE) * MAX_ADDED_START_LIFETIME);
+			extraLifetime = (((float)PlayerController.Instance.GetGravityHatProperties().boostDuration / GameConstants.MAX_PLAYER_QUALITY_VALUE) * MAX_ADDED_START_LIFETIME);
 		}
 
 		startLifetime = BoostController.MIN_START_LIFETIME + extraLifetime;
