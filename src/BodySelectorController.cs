@@ -32,16 +32,16 @@ public class BodySelectorController : MonoBehaviour {
             // enabled; the result is also stored on its properties.
             bool itemEnabled = characterProperties.available = character.GetComponent<CharacterProperties>().bonus || StoreManager.Instance.IsItemEnabled(characterProperties.storeItemId);
 
-            Transform worker_body_left_hand_child = character.transform.FindChild("GloveLeft");
-            Transform worker_body_right_hand_child = character.transform.FindChild("GloveRight");
-            Transform worker_foot_left_child = character.transform.FindChild("BootLeft");
-            Transform worker_foot_right_child = character.transform.FindChild("BootRight");
+            Transform leftGlove = character.transform.FindChild("GloveLeft");
+            Transform rightGlove = character.transform.FindChild("GloveRight");
+            Transform leftBoot = character.transform.FindChild("BootLeft");
+            Transform rightBoot = character.transform.FindChild("BootRight");
 
             // The gloves and boots are hidden because they hang from other joints.
-            if(worker_body_left_hand_child != null) worker_body_left_hand_child.gameObject.SetActive(false);
-            if(worker_body_right_hand_child != null) worker_body_right_hand_child.gameObject.SetActive(false);
-            if(worker_foot_left_child != null) worker_foot_left_child.gameObject.SetActive(false);
-            if(worker_foot_right_child != null) worker_foot_right_child.gameObject.SetActive(false);
+            if(leftGlove != null) leftGlove.gameObject.SetActive(false);
+            if(rightGlove != null) rightGlove.gameObject.SetActive(false);
+            if(leftBoot != null) leftBoot.gameObject.SetActive(false);
+            if(rightBoot != null) rightBoot.gameObject.SetActive(false);
 
             FocusController focusController = character.AddComponent<FocusController>();
             focusController.isAttachedToGravityHat = false;
