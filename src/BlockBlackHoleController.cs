@@ -62,12 +62,12 @@ public class BlockBlackHoleController : BlockDefaultController, IBlock {
 						    rb.tag == GameConstants.TAG_FROZEN_PLAYER) 
 						{
 							Vector2 forceDirection = rb.transform.position - transform.position;
-							float forceDirectionMagnitude = forceDirection.sqrMagnitude;
+							float sqrDistance = forceDirection.sqrMagnitude;
 							
 							forceDirection.Normalize();
                             // Force falls linearly with squared distance: full at the centre, half
                             // at about 0.71 of range, zero at the edge.
-                            float blackHoleMaxForceAtSqrDistance = 1f - forceDirectionMagnitude / Mathf.Pow(effectiveAttractionRange, 2f);
+                            float blackHoleMaxForceAtSqrDistance = 1f - sqrDistance / Mathf.Pow(effectiveAttractionRange, 2f);
                             // The player and body parts get a much weaker pull so they can still
                             // escape.
                             float blackHoleForceAtDistance = (rb.tag == GameConstants.TAG_PLAYER || rb.tag == GameConstants.TAG_BODY_PART ? playerAttractionForce : attractionForce) * blackHoleMaxForceAtSqrDistance;

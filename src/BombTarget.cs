@@ -96,13 +96,12 @@ public class BombTarget : BaseTarget {
                 if (otherBody != null) {
 
                     Vector2 dir = otherBody.transform.position - transform.position;
-                    // dist holds the squared distance, so dist squared over range^4 means
-                    // (d/range)^4. For example, half the range gives a factor of 1 - 0.0625 =
-                    // 0.9375.
-                    float dist = dir.sqrMagnitude;
+                    // sqrDist squared over range^4 means (d/range)^4. For example, half the
+                    // range gives a factor of 1 - 0.0625 = 0.9375.
+                    float sqrDist = dir.sqrMagnitude;
                     dir.Normalize();
 
-                    float factor = 1 - Mathf.Clamp01( Mathf.Pow(dist, 2.0f) / Mathf.Pow(range, 4.0f) );
+                    float factor = 1 - Mathf.Clamp01( Mathf.Pow(sqrDist, 2.0f) / Mathf.Pow(range, 4.0f) );
 
                     // The player and body parts get a much weaker push (25) than other objects
                     // (2000).

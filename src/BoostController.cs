@@ -36,15 +36,15 @@ public class BoostController : MonoBehaviour
 
 	void Update()
 	{
-		float totalTime = PlayerController.Instance.GetBoostTimeLeft ();
+		float timeLeft = PlayerController.Instance.GetBoostTimeLeft ();
 
 		// Zero time left hides the effect at once; under one second the trail shrinks and the
 		// exhausted sound plays once.
-		if(totalTime == 0)
+		if(timeLeft == 0)
 		{
 			gameObject.SetActive(false);
 		}
-		else if(totalTime < 1.0f)
+		else if(timeLeft < 1.0f)
 		{
 			if(!playedSfx)
 			{
@@ -54,7 +54,7 @@ public class BoostController : MonoBehaviour
 				SoundManager.Instance.PlaySFX(SoundManager.SFX_BOOST_EXHAUSTED, 0.8f);
 			}
 			// Example: 0.5 seconds left with a start lifetime of 0.6 gives 0.3.
-			boostParticleSystem.startLifetime =  Mathf.Lerp (0.0f, startLifetime, totalTime);
+			boostParticleSystem.startLifetime =  Mathf.Lerp (0.0f, startLifetime, timeLeft);
 			if(boostParticleSystem.startLifetime < 0.01f)
 			{
 				gameObject.SetActive(false);
