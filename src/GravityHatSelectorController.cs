@@ -34,7 +34,7 @@ public class GravityHatSelectorController : MonoBehaviour
 								// 0.
 								defaultSelection = defaultSelectionIndex = i;
 						}
-						var hatGo = Instantiate (hatPrefab) as GameObject;
+						var hatGo = Instantiate (hatPrefab);
 						hatGo.GetComponent<GravityHatController> ().enabled = false;
 						var properties = hatGo.GetComponent<GravityHatProperties> ();
 						// Also writes availability back onto the instance, where

@@ -77,7 +77,7 @@ public class LeaderboardController : MonoBehaviour {
         // the current Facebook user id.
         for(int i = 0; i < localLeaderboard.Count; i++) {
             HighScore item = localLeaderboard[i];
-            GameObject leaderboardItemObject = (GameObject) Instantiate(GameResourceManager.Instance.otherPrefabs["LeaderboardItem"]);
+            GameObject leaderboardItemObject = Instantiate(GameResourceManager.Instance.otherPrefabs["LeaderboardItem"]);
             leaderboardItemObject.transform.SetParent(localLeaderboardContent.transform, false);
             leaderboardItemObject.GetComponent<LeaderboardItemController>().SetData(i + 1, item.name, FacebookManager.Instance.GetUserId(), item.score, item.photoId, item.isPlayer);
         }
@@ -103,7 +103,7 @@ public class LeaderboardController : MonoBehaviour {
             socialLoadingIcon.SetActive(false);
             for(int i = 0; i < leaderboard.Count; i++) {
                 HighScore item = leaderboard[i];
-                GameObject leaderboardItemObject = (GameObject) Instantiate(GameResourceManager.Instance.otherPrefabs["LeaderboardItem"]);
+                GameObject leaderboardItemObject = Instantiate(GameResourceManager.Instance.otherPrefabs["LeaderboardItem"]);
                 leaderboardItemObject.transform.SetParent(socialLeaderboardContent.transform, false);
                 // A photoId of -1 makes each row load its friend's Facebook picture.
                 leaderboardItemObject.GetComponent<LeaderboardItemController>().SetData((int)item.rank, item.name, item.socialId, item.score, -1, item.isPlayer);
@@ -116,7 +116,7 @@ public class LeaderboardController : MonoBehaviour {
             globalLoadingIcon.SetActive(false);
             for(int i = 0; i < leaderboard.Count; i++) {
                 HighScore item = leaderboard[i];
-                GameObject leaderboardItemObject = (GameObject) Instantiate(GameResourceManager.Instance.otherPrefabs["LeaderboardItem"]);
+                GameObject leaderboardItemObject = Instantiate(GameResourceManager.Instance.otherPrefabs["LeaderboardItem"]);
                 leaderboardItemObject.transform.SetParent(globalLeaderboardContent.transform, false);
                 // Global rows get no Facebook id, so a row whose photoId is -1 shows a random
                 // stock picture.
