@@ -43,8 +43,8 @@ public class HarpoonController : MonoBehaviour
 			Vector2 toTarget = (targetBlock.transform.position - transform.position);
 			// Adding this difference sets the velocity straight to full speed toward the target
 			// each step, so the hook homes even on moving blocks.
-			Vector2 cachedVelocity = toTarget.normalized * GameConstants.HARPOON_MAX_SPEED - harpoonBody.velocity;
-			harpoonBody.velocity += cachedVelocity;
+			Vector2 velocityChange = toTarget.normalized * GameConstants.HARPOON_MAX_SPEED - harpoonBody.velocity;
+			harpoonBody.velocity += velocityChange;
 			if (harpoonBody.velocity.SqrMagnitude () > GameConstants.HARPOON_MAX_SPEED * GameConstants.HARPOON_MAX_SPEED)
 			{
 				harpoonBody.velocity = harpoonBody.velocity.normalized * GameConstants.HARPOON_MAX_SPEED;
