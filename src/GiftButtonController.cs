@@ -81,14 +81,14 @@ public class GiftButtonController : MonoBehaviour {
                 // Hours are shown only when present, e.g. 5400 s gives "1h:30m" and 95 s gives
                 // "01m:35s".
                 TimeSpan t = TimeSpan.FromSeconds(timer);
-                string t1 = null;
+                string countdown = null;
                 if (t.Hours > 0) {
-                    t1 = string.Format("{0:D1}h:{1:D2}m", t.Hours, t.Minutes);
+                    countdown = string.Format("{0:D1}h:{1:D2}m", t.Hours, t.Minutes);
                 }
                 else {
-                    t1 = string.Format("{0:D2}m:{1:D2}s", t.Minutes, t.Seconds);
+                    countdown = string.Format("{0:D2}m:{1:D2}s", t.Minutes, t.Seconds);
                 }
-                timerText.text = t1;
+                timerText.text = countdown;
             }
         }
         else {
