@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class HudController : MonoBehaviour {
 	private Text scoreText;
-	private Text energyText;
+	private Text coinsText;
 	private Animator multiplierAnimator;
 	private Text currentMultiplierText;
 	private Text maxMultiplierText;
@@ -18,7 +18,7 @@ public class HudController : MonoBehaviour {
 	{
 		multiplierAnimator = GameObject.Find("/Canvas/HUD/Multiplier").GetComponent<Animator>();
 		scoreText = transform.FindChild(GameConstants.GO_HUD_SCORE).GetComponent<Text>();
-		energyText = transform.FindChild(GameConstants.GO_HUD_COINS).GetComponent<Text>();
+		coinsText = transform.FindChild(GameConstants.GO_HUD_COINS).GetComponent<Text>();
 		currentMultiplierText = GameObject.Find("/Canvas/HUD/Multiplier/Current").GetComponent<Text>();
 		maxMultiplierText = GameObject.Find("/Canvas/HUD/Multiplier/Max").GetComponent<Text>();
 		maxDescriptionText = GameObject.Find("/Canvas/HUD/Multiplier/MaxDescription").GetComponent<Text>();
@@ -40,7 +40,7 @@ public class HudController : MonoBehaviour {
 
 	private void UpdateCoinsText()
 	{ 
-		energyText.text = string.Format("{0}", coins);
+		coinsText.text = string.Format("{0}", coins);
 	}
 
 	private void UpdateMultiplierText()
