@@ -36,10 +36,10 @@ public class LeaderboardTouchController : MonoBehaviour {
 
 	void Update () {
         oldPos = transform.position;
-        Vector2 touchPositionScreen = Camera.main.ScreenToViewportPoint(Input.mousePosition);
+        Vector2 touchPositionViewport = Camera.main.ScreenToViewportPoint(Input.mousePosition);
         Vector2 touchPositionWorld = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         
-        if(touchPositionScreen.y < touchUpperBound && touchPositionScreen.y > touchLowerBound) {
+        if(touchPositionViewport.y < touchUpperBound && touchPositionViewport.y > touchLowerBound) {
             if(Input.GetMouseButtonDown(0)) {
                 initialTouchTimestamp = Time.time;
                 lastTouchPosition = touchPositionWorld;
