@@ -160,7 +160,7 @@ public class ObjectTracker : MonoBehaviour {
 			// Get the distance from this block to the player
 			float deltaHeight = block.transform.position.y - playerTransform.position.y;
 			float distance = Vector2.Distance(block.transform.position, playerTransform.position);
-			Vector3 objectViewportCoords = Camera.main.transform.InverseTransformPoint(block.transform.position);
+			Vector3 cameraLocalPosition = Camera.main.transform.InverseTransformPoint(block.transform.position);
 			IBlock iblock = block.GetComponent(typeof(IBlock)) as IBlock;
 			
 			// Make sure the block is not too far above (behind) the falling player and closer than the
@@ -180,10 +180,10 @@ public class ObjectTracker : MonoBehaviour {
 					
 					// Make sure the block is not off the screen, the left and right side
 					// consider the extents also
-					if(objectViewportCoords.x >= -halfScreenWidth - extents.x &&
-					   objectViewportCoords.x <= halfScreenWidth + extents.x &&
-					   objectViewportCoords.y >= -camOrthoSize - extents.y &&
-					   objectViewportCoords.y <= camOrthoSize + extents.y)
+					if(cameraLocalPosition.x >= -halfScreenWidth - extents.x &&
+					   cameraLocalPosition.x <= halfScreenWidth + extents.x &&
+					   cameraLocalPosition.y >= -camOrthoSize - extents.y &&
+					   cameraLocalPosition.y <= camOrthoSize + extents.y)
 					{
 						blockObject = block;
 						closestBlockDistance = distance;
@@ -210,17 +210,17 @@ public class ObjectTracker : MonoBehaviour {
 		{
 			// Get the distance from this target to the player
 			float distance = Vector2.Distance(target.transform.position, playerTransform.position);
-			Vector3 objectViewportCoords = Camera.main.transform.InverseTransformPoint(target.transform.position);
+			Vector3 cameraLocalPosition = Camera.main.transform.InverseTransformPoint(target.transform.position);
 			
 			if(distance < closestTargetDistance)
 			{
 				Vector3 extents = target.GetComponent<SpriteRenderer>().bounds.extents;
 				
 				// Make sure the target is not off the screen
-				if(objectViewportCoords.x >= -halfScreenWidth &&
-				   objectViewportCoords.x <= halfScreenWidth &&
-				   objectViewportCoords.y >= -camOrthoSize &&
-				   objectViewportCoords.y <= camOrthoSize)
+				if(cameraLocalPosition.x >= -halfScreenWidth &&
+				   cameraLocalPosition.x <= halfScreenWidth &&
+				   cameraLocalPosition.y >= -camOrthoSize &&
+				   cameraLocalPosition.y <= camOrthoSize)
 				{
 					targetObject = target;
 					closestTargetDistance = distance;
