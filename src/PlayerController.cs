@@ -166,7 +166,7 @@ public class PlayerController : MonoBehaviour {
 	private void SpawnPlayer() {
 		enabled = false;
 		GameObject hatPrefab = OwnedChoice(CharactersResourceManager.Instance.gravityHatsPrefabs, SettingsManager.Instance.currentGravityHatName, true);
-		GameObject hat = (GameObject)Instantiate(hatPrefab, transform.position, Quaternion.identity);
+		GameObject hat = Instantiate(hatPrefab, transform.position, Quaternion.identity);
 		hat.name = "Player";
 		hat.tag = GameConstants.TAG_PLAYER;
 		hat.AddComponent<PlayerController>();
@@ -179,7 +179,7 @@ public class PlayerController : MonoBehaviour {
 	/// </summary>
 	private void CreateBody() {
 		GameObject characterPrefab = OwnedChoice(CharactersResourceManager.Instance.menPrefabs, SettingsManager.Instance.currentCharacterName, false);
-		body = (GameObject)Instantiate(characterPrefab, transform.position, Quaternion.identity);
+		body = Instantiate(characterPrefab, transform.position, Quaternion.identity);
 		body.tag = GameConstants.TAG_BODY;
 		torso = body.transform.FindChild("Torso");
 		Vector2 hatAnchor = transform.TransformPoint(hatProperties.bodyAnchorPoint * BODY_ANCHOR_SCALE);
@@ -402,7 +402,7 @@ public class PlayerController : MonoBehaviour {
 		DetachFromBlock();
 		Vector3 position = Vector3.Lerp(transform.position, torso.position, 0.5f);
 		if (ice == null) {
-			ice = (GameObject)Instantiate(GameResourceManager.Instance.otherPrefabs["PlayerIce"], position, Quaternion.identity);
+			ice = Instantiate(GameResourceManager.Instance.otherPrefabs["PlayerIce"], position, Quaternion.identity);
 		} else {
 			ice.transform.position = position;
 			ice.transform.rotation = Quaternion.identity;

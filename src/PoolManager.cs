@@ -93,7 +93,7 @@ public class PoolManager : MonoBehaviour {
 		if (original == null && pool.instances.Count > 0) {
 			original = pool.instances[0];
 		}
-		GameObject instance = (GameObject)Instantiate(original);
+		GameObject instance = Instantiate(original);
 		instance.name = name;
 		instance.SetActive(false);
 		pool.instances.Add(instance);

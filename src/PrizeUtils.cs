@@ -10,7 +10,7 @@ public static class PrizeUtils {
 	private static string[] SPARE_MEMBERS = { "GloveLeft", "GloveRight", "BootLeft", "BootRight" };
 
 	public static GameObject CreateMan(GameObject prefab, Vector3 position, Vector3 rotation) {
-		GameObject man = (GameObject) GameObject.Instantiate(prefab, position, Quaternion.Euler(rotation));
+		GameObject man = GameObject.Instantiate(prefab, position, Quaternion.Euler(rotation));
 		CharacterProperties properties = man.GetComponent<CharacterProperties>();
 		MakePrize(man, prefab.name, properties.storeItemId, false, properties.bonus);
 
@@ -41,7 +41,7 @@ public static class PrizeUtils {
 	}
 
 	public static GameObject CreateGravityHat(GameObject prefab, float scale, Vector3 position, Vector3 rotation) {
-		GameObject hat = (GameObject) GameObject.Instantiate(prefab, position, Quaternion.Euler(rotation));
+		GameObject hat = GameObject.Instantiate(prefab, position, Quaternion.Euler(rotation));
 		hat.GetComponent<GravityHatController>().enabled = false;
 		GravityHatProperties properties = hat.GetComponent<GravityHatProperties>();
 		MakePrize(hat, prefab.name, properties.storeItemId, true, properties.bonus);

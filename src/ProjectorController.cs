@@ -74,7 +74,7 @@ public class ProjectorController : MonoBehaviour
 						}
 			
 						var gravityHatPrefab = CharactersResourceManager.Instance.gravityHatsPrefabs [gravityHatName];
-						gravityHat = Instantiate (gravityHatPrefab) as GameObject;
+						gravityHat = Instantiate (gravityHatPrefab);
 						gravityHat.GetComponent<GravityHatController> ().enabled = false;
 						GravityHatProperties properties = gravityHat.GetComponent<GravityHatProperties> ();
 						bool available = properties.available = GameConstants.ENABLE_ALL || properties.bonus || StoreManager.Instance.IsItemEnabled (properties.storeItemId); 
@@ -116,7 +116,7 @@ public class ProjectorController : MonoBehaviour
 						}
 			
 						var legoMan = CharactersResourceManager.Instance.menPrefabs [characterName];
-						character = Instantiate (legoMan) as GameObject;
+						character = Instantiate (legoMan);
 			
 						CharacterProperties properties = character.GetComponent<CharacterProperties> ();
 						bool available = properties.available = GameConstants.ENABLE_ALL || properties.bonus || StoreManager.Instance.IsItemEnabled (properties.storeItemId); 
