@@ -25,7 +25,7 @@ public class PlayerIceController : MonoBehaviour {
 		// Resets the count each time the ice is shown, so earlier taps never carry over into a new
 		// freeze.
 		taps = 0;
-		CanvasManager.Instance.TapObject (this.transform.transform);
+		CanvasManager.Instance.TapObject (this.transform);
 	}
 
 	void Update() {
@@ -44,7 +44,6 @@ public class PlayerIceController : MonoBehaviour {
 			iceSprite.color = currentColor;
         }
 
-		int bullets = PlayerController.Instance.GetBullets();
 		if (PlayerController.Instance.enabled) {
 			if (Input.GetMouseButtonDown(0) || Input.GetButtonDown(GameConstants.INPUT_BTN_JUMP)) {
 				// Taps only count while the player controller is enabled.
