@@ -59,11 +59,11 @@ public class PlayerIceController : MonoBehaviour {
 
 	void FixedUpdate() {
 		Vector2 velocity = body.velocity;
-		float speedSqrt = velocity.sqrMagnitude;
+		float speedSqr = velocity.sqrMagnitude;
 		// Compares squared values to avoid a square root. The direction is kept and only the speed
 		// is capped.
 		float limit = GameConstants.PLAYER_ICE_MAX_VELOCITY * GameConstants.PLAYER_ICE_MAX_VELOCITY;
-		if(speedSqrt > limit) {
+		if(speedSqr > limit) {
 			body.velocity = velocity.normalized * GameConstants.PLAYER_ICE_MAX_VELOCITY;
 		}
 	}

@@ -25,16 +25,15 @@ public class PrizeSpeedLimiter : MonoBehaviour {
     }
 
     private void ManageSpeed() {
-        // Despite the names, these compare plain speeds, not squared ones.
-        float maxSpeedSqr = MAX_SPEED;
+        float maxSpeed = MAX_SPEED;
         if (isGravityHat) {
             // Hats are jelly sprites, so each reference point body is limited separately.
             foreach (JellySprite.ReferencePoint jsrp in jellySprite.ReferencePoints) {
                 Vector2 velocity = jsrp.Body2D.velocity;
-                float  speedSqr = velocity.magnitude;
+                float  speed = velocity.magnitude;
 
-                if (speedSqr > maxSpeedSqr) {
-                    jsrp.Body2D.velocity = velocity.normalized * maxSpeedSqr;
+                if (speed > maxSpeed) {
+                    jsrp.Body2D.velocity = velocity.normalized * maxSpeed;
                 }
 
                 jsrp.Body2D.gravityScale = 1;
@@ -42,10 +41,10 @@ public class PrizeSpeedLimiter : MonoBehaviour {
         } else {
             foreach (Rigidbody2D rb2d in body.GetComponentsInChildren<Rigidbody2D>()) {
                 Vector2 velocity = rb2d.velocity;
-                float  speedSqr = velocity.magnitude;
+                float  speed = velocity.magnitude;
 
-                if (speedSqr > maxSpeedSqr) {
-                    rb2d.velocity = velocity.normalized * maxSpeedSqr;
+                if (speed > maxSpeed) {
+                    rb2d.velocity = velocity.normalized * maxSpeed;
                 }
 
                 rb2d.gravityScale = 1;
