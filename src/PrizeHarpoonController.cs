@@ -66,7 +66,7 @@ public class PrizeHarpoonController : MonoBehaviour {
     /// </summary>
     void OnCollisionEnter2D(Collision2D collision) {
         shootHarpoon = false;
-        if (collision.collider.tag == "Prize" || collision.collider.tag == "BodyPart") {
+        if (collision.collider.tag == GameConstants.TAG_PRIZE || collision.collider.tag == GameConstants.TAG_BODY_PART) {
             littleSpringyRope.connectedBody = collision.collider.attachedRigidbody;
             // The rope is anchored at the exact contact point in the prize's local space so it
             // stays put as the prize tumbles.

@@ -195,7 +195,7 @@ public class PrizeOMaticController : MonoBehaviour {
 
             // Logs a 100 coin sink to analytics for each shot.
             GA_Resource.NewEvent(GA_Resource.GAResourceFlowType.GAResourceFlowTypeSink, AnalyticsConstants.RESOURCE_CURRENCY_COIN, 
-                100, AnalyticsConstants.RESOURCE_ITEM_TYPE_PURCHASE, AnalyticsConstants.RESOURCE_ITEM_ID_PRIZE);
+                GameConstants.COINS_TO_WIN_PRIZE, AnalyticsConstants.RESOURCE_ITEM_TYPE_PURCHASE, AnalyticsConstants.RESOURCE_ITEM_ID_PRIZE);
         }
     }
 
