@@ -15,8 +15,6 @@ public class PrizeHarpoonController : MonoBehaviour {
     private Vector2 startPoint;
     private SpringJoint2D littleSpringyRope;
 
-    public PrizeHarpoonController() {}
-
 	void Awake () {
         lineRenderer = GetComponent<LineRenderer>();
         littleSpringyRope = GetComponent<SpringJoint2D>();

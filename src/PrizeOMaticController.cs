@@ -21,8 +21,6 @@ public class PrizeOMaticController : MonoBehaviour {
 
 	private GameObject tiltDeviceText;
 
-    public PrizeOMaticController() {}
-
     void Awake() {
         Time.timeScale = 1;
         Time.fixedDeltaTime = GameConstants.FIXED_TIME_STEP;
