@@ -89,7 +89,7 @@ public class SelectionCanvasManager : MonoBehaviour {
 	/// mode, and keeps the play and share buttons above the panel.
 	/// </summary>
 	public void HighlightPurchase(bool isGravityHat) {
-		HighlightController highlight = ((GameObject) Instantiate(Resources.Load<GameObject>("Prefabs/Panels/HighlightPanel"))).GetComponent<HighlightController>();
+		HighlightController highlight = Instantiate(Resources.Load<GameObject>("Prefabs/Panels/HighlightPanel")).GetComponent<HighlightController>();
 		highlight.transform.SetParent(transform, false);
 		if (isGravityHat) {
 			highlight.HighlightGravityHat(SettingsManager.Instance.currentGravityHatName);

@@ -19,7 +19,7 @@ public class StarFieldWarp: MonoBehaviour {
 		starField = new GameObject[starsCount];
 		for (int i = 0; i < starsCount; i++) {
 			starField[i] = Instantiate(starPrefab, new Vector3(Random.Range(-width * 0.5f, width * 0.5f), Random.Range(-height * 0.5f, height * 0.5f)), 
-								   Quaternion.Euler(Vector3.zero)) as GameObject;
+								   Quaternion.Euler(Vector3.zero));
 			starField[i].transform.parent = transform;
 		}
 	}

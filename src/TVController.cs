@@ -62,11 +62,11 @@ public class TVController : MonoBehaviour {
         // Only reverts when something was picked; with no selection there is nothing to undo.
         if (selectedItemId != null) {
             if (selectorToggle) {
-                SettingsManager.Instance.currentCharacterName = ((SettingsSaveData)SettingsManager.Instance.GetCachedData()).currentCharacter;
+                SettingsManager.Instance.currentCharacterName = SettingsManager.Instance.GetCachedData().currentCharacter;
                 characterSelector.SelectDefault();
                 projector.UpdateCharacter();
             } else {
-                SettingsManager.Instance.currentGravityHatName = ((SettingsSaveData)SettingsManager.Instance.GetCachedData()).currentGravityHat;
+                SettingsManager.Instance.currentGravityHatName = SettingsManager.Instance.GetCachedData().currentGravityHat;
                 gravityHatSelector.SelectDefault();
                 projector.UpdateGravityHat();
             }
