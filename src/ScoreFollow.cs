@@ -34,15 +34,15 @@ public class ScoreFollow : MonoBehaviour {
 		if(scoreText.color.a == 0.0f) {
 			PoolManager.Instance.DespawnObject(this.gameObject);
 		}
-		Vector2 WorldObject_ScreenPosition = Camera.main.WorldToViewportPoint(pointToSeek);
+		Vector2 viewportPosition = Camera.main.WorldToViewportPoint(pointToSeek);
 		
 		// Converts the viewport point (0..1) to anchored coordinates centred on the canvas. For
 		// example, x 0.75 on an 800-wide canvas gives 600 - 400 = 200.
-		Vector2 WorldObject_ScreenPosition2=new Vector2(
-			((WorldObject_ScreenPosition.x*canvasRectTransform.sizeDelta.x)-(canvasRectTransform.sizeDelta.x*0.5f)),
-			((WorldObject_ScreenPosition.y*canvasRectTransform.sizeDelta.y)-(canvasRectTransform.sizeDelta.y*0.5f)));
+		Vector2 canvasPosition=new Vector2(
+			((viewportPosition.x*canvasRectTransform.sizeDelta.x)-(canvasRectTransform.sizeDelta.x*0.5f)),
+			((viewportPosition.y*canvasRectTransform.sizeDelta.y)-(canvasRectTransform.sizeDelta.y*0.5f)));
 		
 		//now you can set the position of the ui element
-		rectTransform.anchoredPosition = WorldObject_ScreenPosition2;
+		rectTransform.anchoredPosition = canvasPosition;
 	}
 }
