@@ -46,9 +46,9 @@ public class SwitchPanelController : MonoBehaviour {
 		switchPlayerAvatarImage.sprite = SharedResourceManager.Instance.photoSprites [photoId];
 		// Kept transparent until the profile picture loads, so no empty sprite is shown.
 		switchPlayerFacebookImage.color = new Color (1, 1, 1, 0);
-		FacebookManager.Instance.LoadProfilePicture (FacebookManager.Instance.GetUserId (), delegate(Sprite Sprite) {
+		FacebookManager.Instance.LoadProfilePicture (FacebookManager.Instance.GetUserId (), delegate(Sprite sprite) {
 			switchPlayerFacebookImage.color = Color.white;
-			switchPlayerFacebookImage.sprite = Sprite;
+			switchPlayerFacebookImage.sprite = sprite;
 		});
 		switchPlayerSocialName.text = FacebookManager.Instance.facebookName;
 		switchPlayerName.text = name;
