@@ -21,7 +21,7 @@ public class TargetSelectorController : MonoBehaviour {
         // build objects
         int index = 0;
         foreach (GameObject target in TargetsResourceManager.Instance.targetsPrefabs.Values) {
-            GameObject instance = (GameObject) Instantiate(target);
+            GameObject instance = Instantiate(target);
             int id = instance.GetComponent<TargetProperties>().id;
             // Marks the copy as collected when its id is in the player's progress, which drives
             // both shading and the details text.

@@ -93,7 +93,7 @@ public class ZapperTarget : BaseTarget {
         // Half the camera diagonal reaches every corner of the view when the zapper is centered on
         // screen.
         float diagonal = GameController.Instance.GetGameCameraDiagonal() / 2;
-        int foundColliders = Physics2D.OverlapCircleNonAlloc(transform.position, diagonal, affectedColliders, (int) zapLayerMask);
+        int foundColliders = Physics2D.OverlapCircleNonAlloc(transform.position, diagonal, affectedColliders, zapLayerMask);
         for (int i = 0; i < foundColliders; i++) {
             Collider2D collider = affectedColliders[i];
             // A target that another zapper's sweep already took in the meantime is gone.
