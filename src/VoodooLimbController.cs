@@ -19,9 +19,9 @@ public class VoodooLimbController : MonoBehaviour {
     private int initialHitPoints;
 
     /// <summary>
-    /// Despite the name this value is in seconds, since it is compared with Time.time.
+    /// In seconds, since it is compared with Time.time.
     /// </summary>
-    private const float FLASH_TIME_MS = 0.5f;
+    private const float FLASH_TIME = 0.5f;
     private float hitTime;
 
     private bool hidden;
@@ -43,10 +43,10 @@ public class VoodooLimbController : MonoBehaviour {
 
     void Update() {
         float timePassed = Time.time - hitTime;
-        float flashTime = timePassed / FLASH_TIME_MS;
+        float flashProgress = timePassed / FLASH_TIME;
         // Updates only during the flash window; after that the color stays at the base tint.
-        if (!hidden && flashTime <= 1) {
-            currentColor = Color.Lerp(FLASH_COLOR, baseColor, flashTime);
+        if (!hidden && flashProgress <= 1) {
+            currentColor = Color.Lerp(FLASH_COLOR, baseColor, flashProgress);
             sprite.material.SetColor("_Color", currentColor);
         }
     }
