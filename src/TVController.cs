@@ -16,8 +16,6 @@ public class TVController : MonoBehaviour {
     public string selectedItemId;
     private ProjectorController projector;
 
-    public TVController() {}
-
     /// <summary>
     /// Resets gravity to normal downward pull, since the prize machine scene leaves it tilted or
     /// weakened.
