@@ -259,7 +259,7 @@ public class LimbController : MonoBehaviour {
 		VoodooDoll.Instance.LimbHit(name);
 
 		// This may leave the player without a limb. Let the player know if this happens
-		PlayerController.Instance.EnableHighlight();
+		PlayerController.Instance.NotifyLimbLost();
 
 		// Change the tag to something that does not affect the player
 		tag = GameConstants.TAG_LOST_LIMB;

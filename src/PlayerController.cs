@@ -345,7 +345,7 @@ public class PlayerController : MonoBehaviour {
 	/// <summary>
 	/// Called whenever a limb breaks off: a player left without limbs is wasted.
 	/// </summary>
-	public void EnableHighlight() {
+	public void NotifyLimbLost() {
 		if (body.GetComponentsInChildren<LimbController>().Length == 0) {
 			ChangeState(PlayerState.WASTED);
 		}
