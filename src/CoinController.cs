@@ -11,7 +11,7 @@ public class CoinController : MonoBehaviour, ITarget
 
     void Start()
     {
-        playerTransform = GameObject.FindGameObjectWithTag("Player").transform;
+        playerTransform = GameObject.FindGameObjectWithTag(GameConstants.TAG_PLAYER).transform;
     }
 
     void Update () 
